@@ -1,0 +1,25 @@
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using System.ComponentModel;
+
+namespace VELTEVEX.Business
+{
+    /// <summary>
+    /// Shared helper so each INotifyPropertyChanged class raises its event the same way.
+    /// </summary>
+    public static class PropertyChangedExtensions
+    {
+        public static void RaisePropertyChanged(this INotifyPropertyChanged obj, string propertyName, PropertyChangedEventHandler propertyChanged)
+        {
+            var e = new PropertyChangedEventArgs(propertyName);
+            // Copying the delegate to a local first means a listener unsubscribing between the
+            // null check and the call cannot cause a null invocation.
+            var changed = propertyChanged;
+
+            if (changed != null)
+            {
+                changed(obj, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace VELTEVEX.Business
+{
+    /// <summary>
+    /// Score threshold for a rank within one mode, and the power stones it awards.
+    /// </summary>
+    public class RankConfig
+    {
+        public RankConfig()
+        {
+        }
+
+        public int RankId { get; set; }
+        public string Mode { get; set; }
+        public string Ranking { get; set; }
+        public long ScoreMin { get; set; }
+        public long RewardPowerStone { get; set; }
+    }
+
+}

@@ -1,0 +1,34 @@
+using System.Linq;
+using Melsatra.Data;
+using VELTEVEX.Models.DB;
+using BUltraEnemyRate = VELTEVEX.Business.UltraEnemyRate;
+
+namespace VELTEVEX.Models
+{
+    /// <summary>
+    /// Read-only access to the rare-enemy rate table; no cache is kept because nothing here writes
+    /// rows back.
+    /// </summary>
+    public static class UltraEnemyRateDao
+    {
+        private static BUltraEnemyRate Map(UltraEnemyRate uer)
+        {
+            return new BUltraEnemyRate() {
+                UltraEnemyRateId = uer.UltraEnemyRateId,
+                MapId = uer.MapId,
+                RateType = uer.RateType,
+                AppearChance = uer.AppearChance,
+                StoneDropMin = uer.StoneDropMin,
+                StoneDropMax = uer.StoneDropMax
+            };
+        }
+
+        public static System.Collections.Generic.IEnumerable<BUltraEnemyRate> GetAll()
+        {
+            var ier = IDataAccessObjectExtensionMethods.Connection.Table<UltraEnemyRate>();
+            // ToList runs the query at once, but Select stays lazy, so a new business object is
+            // built on each enumeration.
+            return ier.ToList().Select(Map);
+        }
+    }
+}
