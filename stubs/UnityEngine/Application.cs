@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): where the game keeps and finds its files.
+// Stand-in for Unity's engine (UnityEngine): the application (files, language, quit) and the device.
 using System;
 using System.IO;
 
@@ -25,5 +25,32 @@ namespace UnityEngine
         {
             get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
+
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            Engine.Broadcast("OnApplicationQuit");
+        }
+    }
+
+    // Unity's numbering.
+    public enum SystemLanguage
+    {
+        English = 10,
+        French = 14,
+        Japanese = 22,
+        Korean = 23,
+        Portuguese = 28,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "veltevex-stand-in-device"; } }
     }
 }
