@@ -235,7 +235,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
         this._eventCallBack = eventCallBack;
     }
 
-    public void PlayAnimation(string animation, bool loop,
+    public void PlayAnimation(string animation, bool loop = false,
         Action completeCallback = null, Action startCallback = null)
     {
         this._startCallback = startCallback;
@@ -303,7 +303,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
         }
     }
 
-    public void AppendAnimation(string animation, bool loop)
+    public void AppendAnimation(string animation, bool loop = false)
     {
         TrackEntry trackEntry =
             this.AnimationState.AddAnimation(DEFAULT_TRACK,

@@ -392,7 +392,7 @@ namespace VELTEVEX.Managers
 			}
 		}
 		
-		public void ToggleClose(Views.BaseTogglePanelView targetPanel)
+		public void ToggleClose(Views.BaseTogglePanelView targetPanel = null)
 		{
 			// A null target means "close whatever is open". A non-null target closes only if it is
 			// the current panel, so closing some other panel leaves the current one open.

@@ -573,7 +573,7 @@ namespace VELTEVEX.Views {
                 UserService.UpdateEnemyKillCount(1);
                 // When the summoner with id 39 dies, every living enemy it summoned dies with it.
                 if(Enemy.EnemyId == 39) {
-                    foreach(VELTEVEX.Views.EnemyView enemyView in VELTEVEX.Managers.ViewManager.MapView.EnemyViewList) {
+                    foreach(VELTEVEX.Views.EnemyView enemyView in ViewManager.MapView.EnemyViewList) {
                         if(!enemyView.IsDead() && enemyView.EnemyWave.SummonerId == 39) {
                             enemyView.Die();
                         }

@@ -265,7 +265,7 @@ namespace VELTEVEX.Views
 
             if (MenuInAnimation != null)
             {
-                MenuInAnimation.Play();
+                MenuInAnimation.Play(null);
             }
 
             // The menu always opens on the player skill panel.

@@ -158,7 +158,7 @@ namespace VELTEVEX.Views
         {
             if (UserPlayerSkill.CurrentPlayerSkillUpgrade != null)
             {
-                bool useable = UserService.CanSpendCurrency(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
+                bool useable = UserService.CanSpendCurrency(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
 
                 if (useable || (UserPlayerSkill.CurrentPlayerSkillUpgrade != null && (UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType == CurrencyType.Gem || UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType == CurrencyType.PowerStone)))
                 {
@@ -213,7 +213,7 @@ namespace VELTEVEX.Views
             // upgrade's cost.
             if (UserPlayerSkill.CurrentPlayerSkillUpgrade != null)
             {
-                if (UserService.CanSpendCurrency(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount))
+                if (UserService.CanSpendCurrency(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount))
                 {
                     // Only skill 19 has a use action here. An affordable click on any other
                     // use-only skill does nothing.
@@ -240,7 +240,7 @@ namespace VELTEVEX.Views
 
                     if (UserPlayerSkill.PlayerSkillId == 19)
                     {
-                        ViewManager.CurrencyStorePanelView.Init(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
+                        ViewManager.CurrencyStorePanelView.Init(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
                     }
                     else
                     {

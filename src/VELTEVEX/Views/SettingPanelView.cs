@@ -226,7 +226,7 @@ namespace VELTEVEX.Views
                 {
                     // Show is called before Init here, so Init fills an already visible panel.
                     ViewManager.AlertPanelView.Show();
-                    ViewManager.AlertPanelView.Init(UserService.GetUIText("GameCenterLoginFailText"), useCloseButton: false);
+                    ViewManager.AlertPanelView.Init(UserService.GetUIText("GameCenterLoginFailText"));
                 }
             });
         }
@@ -278,12 +278,12 @@ namespace VELTEVEX.Views
                 if (success)
                 {
                     ViewManager.AlertPanelView.Show();
-                    ViewManager.AlertPanelView.Init(UserService.GetUIText("RestoreSuccessText"), useCloseButton: false);
+                    ViewManager.AlertPanelView.Init(UserService.GetUIText("RestoreSuccessText"));
                 }
                 else
                 {
                     ViewManager.AlertPanelView.Show();
-                    ViewManager.AlertPanelView.Init(UserService.GetUIText("RestoreFailText"), useCloseButton: false);
+                    ViewManager.AlertPanelView.Init(UserService.GetUIText("RestoreFailText"));
                 }
             });
         }

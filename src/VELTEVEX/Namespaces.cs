@@ -1,0 +1,15 @@
+// Namespaces of the game that its files import but that hold no type used by src/.
+
+namespace VELTEVEX.Helpers { }
+
+namespace VELTEVEX.Modules.LocalNotificationModule { }
+
+namespace VELTEVEX.Parsers { }
+
+namespace VELTEVEX.ScriptableObjects { }
+
+namespace VELTEVEX.Settings { }
+
+namespace VELTEVEX.Tools { }
+
+namespace VELTEVEX.ViewDataBinding { }
