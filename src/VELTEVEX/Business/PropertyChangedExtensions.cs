@@ -1,3 +1,4 @@
+using System;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
@@ -20,6 +21,14 @@ namespace VELTEVEX.Business
             {
                 changed(obj, e);
             }
+        }
+
+        /// <summary>
+        /// Melsatra.PropertyWeakSubscription.Subscribe, called on the source.
+        /// </summary>
+        public static IDisposable SubscribeProperty<TSource, TProperty>(this TSource source, Expression<Func<TProperty>> property, Action handler) where TSource : INotifyPropertyChanged
+        {
+            return Melsatra.PropertyWeakSubscription.Subscribe(source, property, handler);
         }
     }
 }
