@@ -5,6 +5,8 @@ namespace VELTEVEX.Business
     /// </summary>
     public class PlayerSkill
     {
+        public const string Active = VELTEVEX.Business.PlayerSkillType.Active;
+
         public PlayerSkill()
         {
         }

@@ -5,6 +5,12 @@ namespace VELTEVEX.Business
     /// </summary>
     public class RankConfig
     {
+        /// <summary>
+        /// Values for Mode.
+        /// </summary>
+        public const string Normal = "Normal";
+        public const string Hard = "Hard";
+
         public RankConfig()
         {
         }

@@ -6,6 +6,9 @@ namespace VELTEVEX.Business
     /// </summary>
     public class StoreProduct
     {
+        public const string Bundle = VELTEVEX.Business.ProductType.Bundle;
+        public const string SellerBundle = VELTEVEX.Business.ProductType.SellerBundle;
+
         public StoreProduct()
         {
         }

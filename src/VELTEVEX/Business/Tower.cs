@@ -8,6 +8,14 @@ namespace VELTEVEX.Business
     /// </summary>
     public class Tower
     {
+        public const string Common = TowerRarity.Common;
+        public const string Rare = TowerRarity.Rare;
+        public const string Epic = TowerRarity.Epic;
+        public const string Legendary = TowerRarity.Legendary;
+        public const string Ultra = TowerRarity.Ultra;
+        public const string Buff = VELTEVEX.Business.TowerType.Buff;
+        public const string Special = VELTEVEX.Business.TowerType.Special;
+
         public Tower()
         { }
 

@@ -7,6 +7,12 @@ namespace VELTEVEX.Business
     /// </summary>
     public class TowerSkill
     {
+        public const string AdjacentAttackBuff = VELTEVEX.Business.TowerSkillType.AdjacentAttackBuff;
+        public const string AdjacentSpeedBuff = VELTEVEX.Business.TowerSkillType.AdjacentSpeedBuff;
+        public const string Fire = VELTEVEX.Business.Element.Fire;
+        public const string Ice = VELTEVEX.Business.Element.Ice;
+        public const string Lightning = VELTEVEX.Business.Element.Lightning;
+
         public TowerSkill()
         {
         }

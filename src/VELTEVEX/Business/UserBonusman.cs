@@ -6,6 +6,8 @@ namespace VELTEVEX.Business {
 /// </summary>
 public class UserBonusman : INotifyPropertyChanged
   {
+    public const string Cooldown = NpcActionType.Cooldown;
+
     public UserBonusman()
     { }
     public event PropertyChangedEventHandler PropertyChanged;

@@ -8,6 +8,11 @@ namespace VELTEVEX.Business
     /// </summary>
     public class UserData : INotifyPropertyChanged
     {
+        public const string ActionWaitForStart = GameActionType.WaitForStart;
+        public const string ActionWaitForNpc = GameActionType.WaitForNpc;
+        public const string ActionTowerSetup = GameActionType.TowerSetup;
+        public const string ActionFinishMap = GameActionType.FinishMap;
+
         public UserData()
         { }
         public event PropertyChangedEventHandler PropertyChanged;

@@ -6,6 +6,10 @@ namespace VELTEVEX.Business {
 /// </summary>
 public class UserPlayerSkill : INotifyPropertyChanged
   {
+    public const string Idle = SkillActionType.Idle;
+    public const string Active = SkillActionType.Active;
+    public const string Cooldown = SkillActionType.Cooldown;
+
     public UserPlayerSkill()
     { }
     public event PropertyChangedEventHandler PropertyChanged;

@@ -6,6 +6,11 @@ namespace VELTEVEX.Business {
 /// </summary>
 public class UserSalesman : INotifyPropertyChanged
   {
+    public const string Come = NpcActionType.Come;
+    public const string Leave = NpcActionType.Leave;
+    public const string LeaveSadly = NpcActionType.LeaveSadly;
+    public const string Cooldown = NpcActionType.Cooldown;
+
     public UserSalesman()
     { }
     public event PropertyChangedEventHandler PropertyChanged;

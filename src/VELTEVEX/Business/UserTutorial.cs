@@ -8,6 +8,11 @@ namespace VELTEVEX.Business
     /// </summary>
     public class UserTutorial : INotifyPropertyChanged
     {
+        // Constants
+        public const string None = TutorialActionType.None;
+        public const string Started = TutorialActionType.Started;
+        public const string Finished = TutorialActionType.Finished;
+
         // Fields
         string _ActionType;
 

@@ -3,9 +3,9 @@ using System;
 namespace VELTEVEX.Models
 {
 	/// <summary>
-	/// Marker usable only on fields; it carries no data and does nothing by itself.
+	/// Marker usable only on properties; it carries no data and does nothing by itself.
 	/// </summary>
-	[AttributeUsage(AttributeTargets.Field)]
+	[AttributeUsage(AttributeTargets.Property)]
 	public class PreloadAttribute : Attribute
 	{
 		public PreloadAttribute()

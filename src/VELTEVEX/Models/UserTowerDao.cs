@@ -4,7 +4,6 @@ using Melsatra.Data;
 
 namespace VELTEVEX.Models
 {
-    using DB = Models.DB;
     using Business = Business;
 
     public static class UserTowerDao
