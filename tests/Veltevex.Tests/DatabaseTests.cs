@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using Melsatra.Data;
+using VELTEVEX.Business;
+using VELTEVEX.Models;
+using Xunit;
+
+public class DatabaseTests
+{
+    [Fact]
+    public void UpgradeMakesTheUserTablesAndASavedRowReadsBack()
+    {
+        string previousData = Environment.GetEnvironmentVariable("VELTEVEX_DATA");
+        string folder = Path.Combine(Path.GetTempPath(), "veltevex-test-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("VELTEVEX_DATA", folder);
+        try
+        {
+            var database = new MTDSQLiteDatabaseService();
+            database.Connect();
+            Assert.Empty(database.CheckVersion("1.2.0"));
+            Assert.NotEmpty(database.Connection.GetTableInfo("user_map"));
+
+            var userMap = new UserMap() { MapId = 3, WaveRecord = 1 };
+            userMap.Create();
+            userMap.WaveRecord = 7;
+            userMap.Save();
+            database.UnitOfWork.Commit();
+            database.Disconnect();
+
+            var reopened = new MTDSQLiteDatabaseService();
+            reopened.Connect();
+            Assert.Equal(new[] { 1, 2, 0 }, reopened.CheckVersion("1.2.0"));
+            UserMap read = UserMapDao.GetAll().Single();
+            Assert.Equal(3, read.MapId);
+            Assert.Equal(7, read.WaveRecord);
+            reopened.Disconnect();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("VELTEVEX_DATA", previousData);
+            Directory.Delete(folder, true);
+        }
+    }
+}
