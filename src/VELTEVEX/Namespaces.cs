@@ -1,4 +1,6 @@
-// Namespaces of the game that its files import but that hold no type used by src/.
+// Namespaces of the game's own code that its files import but that hold no type used by src/.
+
+namespace AppFramework { }
 
 namespace VELTEVEX.Helpers { }
 

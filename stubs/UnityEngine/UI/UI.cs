@@ -42,6 +42,11 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public class ButtonClickedEvent : Events.UnityEvent
+        {
+        }
     }
 
     public class Scrollbar : Selectable
