@@ -29,6 +29,8 @@ namespace UnityEngine
         private static readonly List<Component> _Made = new List<Component>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> _Methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static int _Suspend;
+        private static readonly List<(Type, string)> _SceneRoots = new List<(Type, string)>();
+        private static bool _LoadScene;
 
         // Raised once per frame after LateUpdate; plug-ins (tweens, animations) advance here.
         public static event Action LateTick;
@@ -83,22 +85,53 @@ namespace UnityEngine
                     DestroyNow(o);
                 }
             }
+            if (_LoadScene)
+            {
+                _LoadScene = false;
+                List<(Type, string)> roots = new List<(Type, string)>(_SceneRoots);
+                ClearScene();
+                foreach ((Type, string) root in roots)
+                {
+                    AddToScene(root.Item1, root.Item2);
+                }
+            }
         }
 
         // What a loaded scene does for one root object: the object with T, T's null serialized
         // references filled with blank objects, then Awake/OnEnable on all of them.
         public static T AddToScene<T>(string gameObjectName) where T : Component
         {
+            return (T)AddToScene(typeof(T), gameObjectName);
+        }
+
+        private static Component AddToScene(Type type, string gameObjectName)
+        {
             _Suspend++;
             GameObject root = new GameObject(gameObjectName);
-            T component = (T)root.AddComponent(typeof(T));
+            Component component = root.AddComponent(type);
             Fill(component);
+            _SceneRoots.Add((type, gameObjectName));
             Resume();
             return component;
         }
 
+        // SceneManager.LoadScene: at the end of this frame the scene is made again from its roots.
+        internal static void LoadScene()
+        {
+            _LoadScene = true;
+        }
+
         // Destroys every scene object at once and starts time again.
         public static void Reset()
+        {
+            ClearScene();
+            Time._time = Time._unscaledTime = 0;
+            Time.deltaTime = Time.unscaledDeltaTime = 0f;
+            Time.frameCount = 0;
+            Time.timeScale = 1f;
+        }
+
+        private static void ClearScene()
         {
             foreach (GameObject o in _Objects.ToArray())
             {
@@ -114,11 +147,9 @@ namespace UnityEngine
             _Coroutines.Clear();
             _PendingDestroy.Clear();
             _Made.Clear();
+            _SceneRoots.Clear();
+            _LoadScene = false;
             _Suspend = 0;
-            Time._time = Time._unscaledTime = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = 0f;
-            Time.frameCount = 0;
-            Time.timeScale = 1f;
         }
 
         public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
