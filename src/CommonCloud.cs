@@ -4,6 +4,7 @@ using Melsatra;
 using Melsatra.Data;
 using Melsatra.iCloudService;
 using Melsatra.MailService;
+using UnityEngine.SceneManagement;
 using VELTEVEX.Services;
 
 /// <summary>
@@ -43,21 +44,15 @@ public static class CommonCloud
     }
 
     /// <summary>
-    /// Replaces the save database file with the one in the cloud data. The game running now still
-    /// holds the old save in memory, so it has to restart before it saves again.
+    /// Replaces the save database file with the one in the cloud data, and the game starts again
+    /// from it, as ProjectRoot.ResetGame starts again from an empty save. The database stays
+    /// closed until then, so nothing of the old game in memory is written over the restored save.
     /// </summary>
     public static void RestoreDatabaseFromCloud(iCloudStoreData data)
     {
-        MTDSQLiteDatabaseService database = SC.Resolve<MTDSQLiteDatabaseService>();
-        database.Disconnect();
-        try
-        {
-            File.WriteAllBytes(SQLiteDatabaseService.DatabasePath, data.Database);
-        }
-        finally
-        {
-            Reconnect(database);
-        }
+        SC.Resolve<MTDSQLiteDatabaseService>().Disconnect();
+        File.WriteAllBytes(SQLiteDatabaseService.DatabasePath, data.Database);
+        SceneManager.LoadScene(0);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using VELTEVEX.Services;
 
 namespace VELTEVEX.Views
@@ -9,25 +8,22 @@ namespace VELTEVEX.Views
     public class FBRestoreSavePanelView : BasePausePanelView
     {
         private FBSaveDataInfo _data;
-        private Action _restoredCallback;
 
-        public void Init(FBSaveDataInfo data, Action restoredCallback)
+        public void Init(FBSaveDataInfo data)
         {
             _data = data;
-            _restoredCallback = restoredCallback;
             RefreshLanguage();
         }
 
+        /// <summary>
+        /// The game starts again from the restored save, so nothing waiting on the save-found
+        /// panel is called back.
+        /// </summary>
         public void OnBtnYesClick()
         {
             SoundManager.PlayButtonGeneral();
             FacebookService.IsFoundSave = false;
             CommonCloud.RestoreDatabaseFromCloud(_data.Data);
-            Close();
-            if (_restoredCallback != null)
-            {
-                _restoredCallback();
-            }
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace VELTEVEX.Views
         {
             SoundManager.PlayButtonGeneral();
             ViewManager.FBRestoreSavePanelView.Show();
-            ViewManager.FBRestoreSavePanelView.Init(_data, Finish);
+            ViewManager.FBRestoreSavePanelView.Init(_data);
         }
 
         public void OnBtnKeepClick()
