@@ -263,12 +263,17 @@ namespace UnityEngine
             }
         }
 
-        // As in Unity, an exception in a game callback is logged and the loop goes on.
+        // As in Unity, an exception in a game callback is logged and the loop goes on; a message
+        // written as a coroutine (IEnumerator Start) runs as one.
         private static void Call(MonoBehaviour target, MethodInfo method, object[] args)
         {
             try
             {
-                method.Invoke(target, args);
+                IEnumerator routine = method.Invoke(target, args) as IEnumerator;
+                if (routine != null)
+                {
+                    target.StartCoroutine(routine);
+                }
             }
             catch (TargetInvocationException e)
             {
@@ -512,7 +517,7 @@ namespace UnityEngine
         }
 
         // Each null serialized Component/GameObject field gets a blank object, as the scene file
-        // would have. A script type of the game or a plug-in that is already in the scene gets that
+        // would have, and each null Sprite/Texture2D field blank art. A script type of the game or a plug-in that is already in the scene gets that
         // instance; the engine's own components (Text, Image, ...) are always new. Blank views
         // (a class named BaseView among the bases) start hidden.
         private static void Fill(Component owner)
@@ -522,6 +527,12 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Members))
                 {
                     Type type = f.FieldType;
+                    if (Serialized(f) && f.GetValue(owner) == null && (type == typeof(Texture2D) || type == typeof(Sprite)))
+                    {
+                        // Missing art is a blank placeholder named after the field.
+                        f.SetValue(owner, type == typeof(Sprite) ? (Object)new Sprite { name = f.Name } : new Texture2D(1, 1) { name = f.Name });
+                        continue;
+                    }
                     if (!Serialized(f) || f.GetValue(owner) != null || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
                     {
                         continue;

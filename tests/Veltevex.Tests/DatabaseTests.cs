@@ -21,6 +21,7 @@ public class DatabaseTests
             Assert.Empty(database.CheckVersion("1.2.0"));
             Assert.NotEmpty(database.Connection.GetTableInfo("user_map"));
 
+            Assert.Empty(UserMapDao.GetAll());
             var userMap = new UserMap() { MapId = 3, WaveRecord = 1 };
             userMap.Create();
             userMap.WaveRecord = 7;
