@@ -3027,6 +3027,9 @@ namespace VELTEVEX.Services
 					gachaUserTower.GachaLevel++;
 					gachaUserTower.PieceCount = 0;
 					isLevelUp = true;
+					if (gachaUserTower.GachaLevel == 1) {
+						gachaUserTower.IsNew = true;
+					}
 				}
 				UserTowerDao.Save(gachaUserTower);
 				gachaData.Add(new GachaInfo() { 

@@ -982,6 +982,8 @@ namespace VELTEVEX.Views
             {
                 case 2:
                 case 3:
+                case 8:
+                case 9:
                 case 16:
                     // This uses the screen position saved when the tap was accepted, not the
                     // current pointer. z is zeroed so the effect lies on the map plane.

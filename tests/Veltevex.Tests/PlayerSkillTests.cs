@@ -1,0 +1,121 @@
+using System.Linq;
+using VELTEVEX.Business;
+using VELTEVEX.Services;
+using Xunit;
+
+/// <summary>
+/// J8 player skills in battle; J9 player skill upgrades and use-skill.
+/// </summary>
+public class PlayerSkillTests
+{
+    [Fact]
+    public void SkillsUnlockAtTheirWaveAndACastSkillCoolsDownBackToIdle()
+    {
+        using (var game = new GameSession())
+        {
+            IUserService us = game.UserService;
+            UserPlayerSkill fireball = us.GetUserPlayerSkill(2);
+            Assert.False(fireball.IsUnlocked);
+            Assert.Same(fireball, us.GetNextWaveUnlockPlayerSkill());
+            us.CompleteWave();
+            Assert.Equal(2, us.UserData.CurrentWave);
+            Assert.True(fireball.IsUnlocked);
+            Assert.False(us.GetUserPlayerSkill(4).IsUnlocked);
+            us.CompleteWave();
+            Assert.True(us.GetUserPlayerSkill(4).IsUnlocked);
+            Assert.False(us.GetUserPlayerSkill(3).IsUnlocked);
+            Assert.Same(us.GetUserPlayerSkill(3), us.GetNextWaveUnlockPlayerSkill());
+
+            foreach (int id in new[] { 2, 3, 16 })
+            {
+                UserPlayerSkill skill = us.GetUserPlayerSkill(id);
+                us.SelectUserPlayerSkill(skill);
+                Assert.Same(skill, us.UserData.SelectedPlayerSkill);
+                us.ActivatePlayerSkill(skill);
+                Assert.Null(us.UserData.SelectedPlayerSkill);
+                Assert.Equal(UserPlayerSkill.Cooldown, skill.ActionType);
+                Assert.True(skill.CurrentPlayerSkillUpgrade.CooldownTime > 0);
+                us.UpdatePlayerSkill(skill);
+                Assert.Equal(UserPlayerSkill.Idle, skill.ActionType);
+            }
+            game.Quit();
+
+            using (var again = new GameSession(game.Folder))
+            {
+                Assert.True(again.UserService.GetUserPlayerSkill(2).IsUnlocked);
+                Assert.True(again.UserService.GetUserPlayerSkill(4).IsUnlocked);
+            }
+        }
+    }
+
+    [Fact]
+    public void UpgradesPayTheNextLevelAndPassivesRaiseTowerAttack()
+    {
+        using (var game = new GameSession())
+        {
+            IUserService us = game.UserService;
+            us.CompleteWave();
+            us.CompleteWave();
+            UserPlayerSkill fireball = us.GetUserPlayerSkill(2);
+            UserPlayerSkill attackUp = us.GetUserPlayerSkill(4);
+            Assert.Equal(1, fireball.Level);
+            Assert.Equal(0, attackUp.Level);
+            us.SpendCurrency("Coin", us.UserData.UserCoin);
+            Assert.False(us.CanUpgradeUnlockedPlayerSkill());
+
+            us.EarnCoin(400);
+            Assert.True(us.CanUpgradeUnlockedPlayerSkill());
+            us.UpgradeUserPlayerSkill(fireball);
+            Assert.Equal(2, fireball.Level);
+            Assert.Equal(100, fireball.CurrentPlayerSkillUpgrade.Amount);
+            Assert.Null(fireball.NextPlayerSkillUpgrade);
+            Assert.Equal(200, us.UserData.UserCoin);
+
+            us.GachaTowerPiece("Coin", 0, Tower.Common, 1);
+            us.AssignTower(us.GetUserTower(1), us.UserTowerSlotList[0]);
+            Assert.Equal(10, us.GetUserTowerAttack(us.UserTowerSlotList[0], "Normal"));
+            us.UpgradeUserPlayerSkill(attackUp);
+            Assert.Equal(1, attackUp.Level);
+            Assert.Equal(0, us.UserData.UserCoin);
+            Assert.Equal(11, us.GetUserTowerAttack(us.UserTowerSlotList[0], "Normal"));
+            game.Quit();
+
+            using (var again = new GameSession(game.Folder))
+            {
+                Assert.Equal(2, again.UserService.GetUserPlayerSkill(2).Level);
+                Assert.Null(again.UserService.GetUserPlayerSkill(2).NextPlayerSkillUpgrade);
+                Assert.Equal(1, again.UserService.GetUserPlayerSkill(4).Level);
+            }
+        }
+    }
+
+    [Fact]
+    public void ObstacleSkillsRestoreObstaclesAndTheUseSkillCostsItsAmount()
+    {
+        using (var game = new GameSession())
+        {
+            IUserService us = game.UserService;
+            UserPlayerSkill durability = us.GetUserPlayerSkill(18);
+            UserPlayerSkill restore = us.GetUserPlayerSkill(19);
+            Assert.True(durability.IsUnlocked);
+            Assert.Equal(1, restore.Level);
+            UserObstacle[] obstacles = us.UserTowerSlotList.Select(x => us.GetUserObstacle(x.Slot)).Concat(new[] { us.GetUserObstacle(10), us.GetUserObstacle(11) }).Where(x => x != null).ToArray();
+            Assert.Equal(4, obstacles.Length);
+
+            us.EarnCoin(500);
+            us.UpgradeUserPlayerSkill(durability);
+            Assert.Equal(2, durability.Level);
+            Assert.Equal(200, durability.CurrentPlayerSkillUpgrade.Amount);
+            Assert.All(obstacles, x => Assert.True(x.RestoreTriggerBySkill));
+
+            foreach (UserObstacle obstacle in obstacles)
+            {
+                obstacle.RestoreTriggerBySkill = false;
+            }
+            long gem = us.UserData.UserGem;
+            us.UseUserPlayerSkillByCurrency(restore);
+            Assert.Equal(gem - (long)restore.CurrentPlayerSkillUpgrade.Amount, us.UserData.UserGem);
+            Assert.All(obstacles, x => Assert.True(x.RestoreTriggerBySkill));
+        }
+    }
+}
