@@ -266,7 +266,7 @@ namespace VELTEVEX.Views
         public void OnCloudSaveButtonClick()
         {
             SoundManager.PlayButtonGeneral();
-            ViewManager.CloudActionPanelView.Init();
+            ViewManager.CloudActionPanelView.Init(false);
             ViewManager.CloudActionPanelView.Show();
         }
 
