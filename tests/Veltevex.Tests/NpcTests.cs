@@ -68,7 +68,6 @@ public class NpcTests
             Assert.False(us.UpdateSalesmanAction(UserSalesman.Come));
             Assert.Equal(UserSalesman.Cooldown, us.UserSalesman.ActionType);
 
-            FinishTutorial(us);
             us.UserData.CurrentWave = 15;
             us.CompleteWave();
             Assert.Equal(UserSalesman.Come, us.UserSalesman.ActionType);

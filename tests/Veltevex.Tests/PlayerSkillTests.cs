@@ -1,6 +1,8 @@
 using System.Linq;
+using UnityEngine;
 using VELTEVEX.Business;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 /// <summary>
@@ -49,7 +51,7 @@ public class PlayerSkillTests
     }
 
     [Fact]
-    public void UpgradesPayTheNextLevelAndPassivesRaiseTowerAttack()
+    public void UpgradeClicksPayTheNextLevelOrAreRefusedAndPassivesRaiseTowerAttack()
     {
         using (var game = new GameSession())
         {
@@ -58,14 +60,19 @@ public class PlayerSkillTests
             us.CompleteWave();
             UserPlayerSkill fireball = us.GetUserPlayerSkill(2);
             UserPlayerSkill attackUp = us.GetUserPlayerSkill(4);
+            // A skill row as PlayerSkillPanelView makes it; its upgrade click needs nothing of the scene.
+            PlayerSkillElementView fireballRow = new GameObject("Row2").AddComponent<PlayerSkillElementView>();
+            fireballRow.UserPlayerSkill = fireball;
             Assert.Equal(1, fireball.Level);
             Assert.Equal(0, attackUp.Level);
-            us.SpendCurrency("Coin", us.UserData.UserCoin);
+            us.EarnCoin(199 - us.UserData.UserCoin);
             Assert.False(us.CanUpgradeUnlockedPlayerSkill());
+            fireballRow.OnUpgradeButtonClick();
+            Assert.Equal(1, fireball.Level);
 
-            us.EarnCoin(400);
+            us.EarnCoin(201);
             Assert.True(us.CanUpgradeUnlockedPlayerSkill());
-            us.UpgradeUserPlayerSkill(fireball);
+            fireballRow.OnUpgradeButtonClick();
             Assert.Equal(2, fireball.Level);
             Assert.Equal(100, fireball.CurrentPlayerSkillUpgrade.Amount);
             Assert.Null(fireball.NextPlayerSkillUpgrade);

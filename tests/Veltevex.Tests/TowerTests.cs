@@ -51,8 +51,8 @@ public class TowerTests
             Assert.Equal(0, us.UserData.UserCoin);
             Assert.Equal(25, us.GetUserTowerAttack(second, "Normal"));
 
-            us.AssignTower(us.GetUserTower(1), us.UserTowerSlotList[2]);
-            us.RemoveTower(us.UserTowerSlotList[2]);
+            us.RemoveTower(second);
+            Assert.Null(second.UserTower);
             us.AssignTower(tower, first);
             game.Quit();
 
