@@ -274,12 +274,12 @@ INSERT INTO "other_text" ("other_text_id", "other_text_type", "reference_id", "t
 (60, 'StoreProductName', 301, 'Starter Bundle', '', '', '', '', '', ''),
 (61, 'StoreProductName', 302, 'Hero Bundle', '', '', '', '', '', ''),
 (62, 'StoreProductName', 303, 'Legend Bundle', '', '', '', '', '', ''),
-(63, 'StoreProductName', 304, 'Double Speed', '', '', '', '', '', ''),
-(64, 'StoreProductDescription', 304, 'Play at double speed forever.', '', '', '', '', '', ''),
+(63, 'StoreProductName', 401, 'Double Speed', '', '', '', '', '', ''),
+(64, 'StoreProductDescription', 401, 'Play at double speed forever.', '', '', '', '', '', ''),
 (65, 'StoreProductName', 305, 'Speedster Bundle', '', '', '', '', '', ''),
 (66, 'StoreProductName', 306, 'Newcomer Bundle', '', '', '', '', '', ''),
-(67, 'StoreProductName', 401, 'Seller Bundle', '', '', '', '', '', ''),
-(68, 'StoreProductDescription', 401, 'Coins, gems and double speed, just for you!', '', '', '', '', '', ''),
+(67, 'StoreProductName', 304, 'Seller Bundle', '', '', '', '', '', ''),
+(68, 'StoreProductDescription', 304, 'Coins, gems and double speed, just for you!', '', '', '', '', '', ''),
 (69, 'StoreProductName', 1001, 'Stone Pouch', '', '', '', '', '', ''),
 (70, 'StoreProductName', 1002, 'Stone Chest', '', '', '', '', '', ''),
 (71, 'AchievementName', 1, 'Summoner', '', '', '', '', '', ''),
@@ -370,7 +370,7 @@ CREATE TABLE "schedule_notification" ("schedule_notification_id" integer primary
 INSERT INTO "schedule_notification" ("schedule_notification_id", "text_en", "text_zhtw", "text_zhcn") VALUES
 (1, 'Your towers are waiting. Come back and defend!', '', '');
 
--- store_product: 301-306: the starter bundle chain (304 is game speed), 1001/1002 event stone packs. Unique skus, bundle_duration in seconds.
+-- store_product: 301-306: the starter bundle chain (304 is the seller bundle, logged with them), 1001/1002 event stone packs. Unique skus, bundle_duration in seconds.
 CREATE TABLE "store_product" ("store_product_id" integer primary key autoincrement not null, "order" integer, "name" varchar, "product_type" varchar, "duration" integer, "amount" float, "factor" float, "flag_type" varchar, "description" varchar, "sku" varchar, "purchase_type" varchar, "purchase_cost" float, "icon" varchar, "bundle_duration" integer, "bundle_value" varchar, "bundle_discount" varchar, "disable" integer);
 CREATE INDEX "store_product_product_type" on "store_product"("product_type");
 INSERT INTO "store_product" ("store_product_id", "order", "name", "product_type", "duration", "amount", "factor", "flag_type", "description", "sku", "purchase_type", "purchase_cost", "icon", "bundle_duration", "bundle_value", "bundle_discount", "disable") VALUES
@@ -382,10 +382,10 @@ INSERT INTO "store_product" ("store_product_id", "order", "name", "product_type"
 (301, 0, 'Starter Bundle', 'Bundle', 0, 0, 0, '', '', 'veltevex.bundle_301', 'IAP', 1.99, 'icon_store_301', 172800, '9.99', '80', 0),
 (302, 0, 'Hero Bundle', 'Bundle', 0, 0, 0, '', '', 'veltevex.bundle_302', 'IAP', 4.99, 'icon_store_302', 172800, '19.99', '75', 0),
 (303, 0, 'Legend Bundle', 'Bundle', 0, 0, 0, '', '', 'veltevex.bundle_303', 'IAP', 9.99, 'icon_store_303', 172800, '39.99', '75', 0),
-(304, 6, 'Double Speed', 'GameSpeed', 0, 0, 0, '', 'Play at double speed forever.', 'veltevex.game_speed', 'IAP', 2.99, 'icon_store_304', 0, '', '', 0),
+(304, 0, 'Seller Bundle', 'SellerBundle', 0, 0, 0, '', 'Coins, gems and double speed, just for you!', 'veltevex.seller_bundle', 'IAP', 1.99, 'icon_store_304', 0, '', '', 0),
 (305, 0, 'Speedster Bundle', 'Bundle', 0, 0, 0, '', '', 'veltevex.bundle_305', 'IAP', 4.99, 'icon_store_305', 172800, '19.99', '75', 0),
 (306, 0, 'Newcomer Bundle', 'Bundle', 0, 0, 0, '', '', 'veltevex.bundle_306', 'IAP', 4.99, 'icon_store_306', 172800, '19.99', '75', 0),
-(401, 0, 'Seller Bundle', 'SellerBundle', 0, 0, 0, '', 'Coins, gems and double speed, just for you!', 'veltevex.seller_bundle', 'IAP', 1.99, 'icon_store_401', 0, '', '', 0),
+(401, 6, 'Double Speed', 'GameSpeed', 0, 0, 0, '', 'Play at double speed forever.', 'veltevex.game_speed', 'IAP', 2.99, 'icon_store_401', 0, '', '', 0),
 (1001, 0, 'Stone Pouch', 'Stone', 0, 10, 0, '', '', 'veltevex.stone_pouch', 'IAP', 0.99, 'icon_store_1001', 0, '', '', 0),
 (1002, 0, 'Stone Chest', 'Stone', 0, 40, 0, '', '', 'veltevex.stone_chest', 'IAP', 2.99, 'icon_store_1002', 0, '', '', 0);
 
@@ -399,7 +399,7 @@ INSERT INTO "store_product_bundle" ("store_product_bundle_id", "store_product_id
 (4, 303, 10000, 600, 23, 0),
 (5, 305, 5000, 300, 24, 0),
 (6, 306, 5000, 300, 26, 0),
-(7, 401, 2000, 100, 0, 0);
+(7, 304, 2000, 100, 0, 0);
 
 -- tower: One per rarity plus every tower id the code names (13 invite reward, 28 map shake, 30 green burn, 33/34 ultra glow, the sound tables' ids). Bundle towers: store_product_bundle, FinishMap towers: map.reward_tower_id.
 CREATE TABLE "tower" ("tower_id" integer primary key autoincrement not null, "tower_type" varchar, "gacha_level_bonus_type" varchar, "growth_type" varchar, "rarity" varchar, "gacha_weight" integer, "block_gacha_type" varchar, "element" varchar, "ignore_power_stone" integer);

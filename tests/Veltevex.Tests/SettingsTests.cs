@@ -116,12 +116,13 @@ public class SettingsTests
             IUserService userService = game.UserService;
             Assert.Equal(ScheduleNotificationDao.GetAll().First().TextEN, ((UserService)userService).GetRandomScheduleNotification());
 
-            // The A/B summary is logged once the starter offer is over and the seller bundle was shown.
+            // The bundles' A/B summary: the starter offer ran out (UpdateGameProgress), later the
+            // seller bundle was shown and declined (SalesmanBundlePanelView.OnRejectButtonClick).
             userService.GetAvailableUserStoreProductBundle().RemainTime = 0;
             userService.LogBundle(301);
             Assert.False(userService.UserStats.LogIapAB);
             userService.EnableSellerBundleShow();
-            userService.LogBundle(301);
+            userService.LogBundle(userService.GetSellerStoreProduct().StoreProductId);
             Assert.True(userService.UserStats.LogIapAB);
 
             userService.SetLanguage("JP");
