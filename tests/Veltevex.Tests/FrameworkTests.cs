@@ -3,7 +3,6 @@ using System.IO;
 using Melsatra;
 using Melsatra.Data;
 using SQLite;
-using UnityEngine;
 using VELTEVEX.Business;
 using VELTEVEX.Models;
 using VELTEVEX.Services;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using VELTEVEX.Business;
 using VELTEVEX.Managers;
 using VELTEVEX.Models;
 using VELTEVEX.Services;
