@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VELTEVEX.Business;
-using VELTEVEX.Managers;
 using VELTEVEX.Services;
 using UnityEngine;
 using Xunit;

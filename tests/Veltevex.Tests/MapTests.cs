@@ -26,7 +26,7 @@ public class MapTests
                 Assert.Equal(wave + 1, userData.CurrentWave);
                 Assert.NotEqual(GameActionType.FinishMap, userData.ActionType);
             }
-            Assert.Empty(userService.GetUnlockedMapList().Where(x => x.MapId != 1));
+            Assert.DoesNotContain(userService.GetUnlockedMapList(), x => x.MapId != 1);
             userService.CompleteWave();
 
             Assert.Equal(GameActionType.FinishMap, userData.ActionType);
@@ -55,35 +55,45 @@ public class MapTests
     }
 
     [Fact]
-    public void AnElementMapEndsWithItsBossAndPaysItsRank()
+    public void AnElementMapStartsOverAfterARestartEndsWithItsBossAndPaysItsRank()
     {
         using (var game = new GameSession())
         {
             IUserService userService = game.UserService;
-            ViewManager viewManager = game.Root.ViewManager;
-            UserData userData = userService.UserData;
             CloudSaveTests.FinishTutorial(userService);
             userService.SelectMap(7);
             userService.UpdateGameAction(GameActionType.WaveActive);
             userService.CompleteWave();
-            userService.CompleteWave();
-            Assert.Equal(0, userData.NextBonusmanWave);
-            userData.TotalDamage = 4000;
-            userService.CompleteWave();
-            Assert.Equal(GameActionType.FinishMap, userData.ActionType);
+            Assert.Equal(2, userService.UserData.CurrentWave);
+            Assert.Equal(0, userService.UserData.NextBonusmanWave);
+            game.Quit();
 
-            long powerStone = userData.UserPowerStone;
-            SC.Resolve<VeltevexFacebookService>().Login(null);
-            viewManager.ShowFinishMapPanel();
-            Assert.True(viewManager.FinishElementMapPanelView.IsShowing());
-            Assert.Equal(powerStone + 5, userData.UserPowerStone);
-            Assert.Equal(4000, userData.ElementNormalMaxDamage);
-            Assert.Equal(10, userService.GetRankReward("Hard", 0));
-            var first = Enumerable.Range(0, 200).Select(x => userService.GetRemoveTowerCount(true)).Distinct().OrderBy(x => x);
-            var later = Enumerable.Range(0, 200).Select(x => userService.GetRemoveTowerCount(false)).Distinct().OrderBy(x => x);
-            Assert.Equal(new[] { 1, 2 }, first);
-            Assert.Equal(new[] { 2, 3 }, later);
-            Assert.Equal(new[] { 2f, 1f, 0.5f }, new[] { "SlotsDamageMultiplierGood", "SlotsDamageMultiplierSame", "SlotsDamageMultiplierBad" }.Select(userService.GetSlotDamageRatio));
+            using (var again = new GameSession(game.Folder))
+            {
+                userService = again.UserService;
+                ViewManager viewManager = again.Root.ViewManager;
+                UserData userData = userService.UserData;
+                Assert.Equal(7, userData.CurrentMapId);
+                Assert.Equal(1, userData.CurrentWave);
+                Assert.Equal(GameActionType.TowerSetup, userData.ActionType);
+                userService.UpdateGameAction(GameActionType.WaveActive);
+                userService.CompleteWave();
+                userService.CompleteWave();
+                userData.TotalDamage = 4000;
+                userService.CompleteWave();
+                Assert.Equal(GameActionType.FinishMap, userData.ActionType);
+
+                long powerStone = userData.UserPowerStone;
+                SC.Resolve<VeltevexFacebookService>().Login(null);
+                viewManager.ShowFinishMapPanel();
+                Assert.True(viewManager.FinishElementMapPanelView.IsShowing());
+                Assert.Equal(powerStone + 5, userData.UserPowerStone);
+                Assert.Equal(4000, userData.ElementNormalMaxDamage);
+                Assert.Equal(10, userService.GetRankReward("Hard", 0));
+                Assert.Equal(new[] { 1, 2 }, Enumerable.Range(0, 200).Select(x => userService.GetRemoveTowerCount(true)).Distinct().OrderBy(x => x));
+                Assert.Equal(new[] { 2, 3 }, Enumerable.Range(0, 200).Select(x => userService.GetRemoveTowerCount(false)).Distinct().OrderBy(x => x));
+                Assert.Equal(new[] { 2f, 1f, 0.5f }, new[] { "SlotsDamageMultiplierGood", "SlotsDamageMultiplierSame", "SlotsDamageMultiplierBad" }.Select(userService.GetSlotDamageRatio));
+            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using VELTEVEX.Business;
 using VELTEVEX.Services;
 using Xunit;

@@ -78,6 +78,7 @@ public class TimeTests
             viewManager.BackButtonClick();
             Assert.True(viewManager.QuitGamePanelView.IsShowing());
             Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(0.5f, game.Root.SoundManager.MusicVolume);
             viewManager.QuitGamePanelView.OnYesButtonClick();
             DateTime signOutTime = userService.UserData.SignOutTime;
             Assert.InRange((DateTime.Now - signOutTime).TotalSeconds, 0, 1);
