@@ -41,30 +41,33 @@ public class WaveTests
             IUserService userService = game.UserService;
             CloudSaveTests.FinishTutorial(userService);
             UserData userData = userService.UserData;
+            // Wave 2: clearing waves 1, 6, 11... draws the bonusman's wave at random, which may be
+            // the next one.
+            userData.CurrentWave = 2;
             long coin = userData.UserCoin;
             long orb = userData.UserOrb;
             userService.UpdateGameAction(GameActionType.WaveActive);
 
             PlayWave(game);
 
-            Assert.Equal(4, game.Root.ViewManager.MapView.WaveNodeList.Sum(x => x.EnemyCount));
-            Assert.Equal(coin + 4 * 5, userData.UserCoin);
+            Assert.Equal(5, game.Root.ViewManager.MapView.WaveNodeList.Sum(x => x.EnemyCount));
+            Assert.Equal(coin + 5 * 5, userData.UserCoin);
             Assert.Equal(orb + 20, userData.UserOrb);
-            Assert.Equal(2, userData.CurrentWave);
+            Assert.Equal(3, userData.CurrentWave);
             Assert.Equal(GameActionType.WaveActive, userData.ActionType);
-            Assert.Equal(1, userService.GetUserWave(1, 1).CompleteCount);
-            Assert.Equal(4, userService.UserStats.EnemyKillCount);
-            Assert.Equal(4, userService.UserAchievementList.First(x => x.Achievement.AchievementType == "KillEnemy").Amount);
+            Assert.Equal(1, userService.GetUserWave(1, 2).CompleteCount);
+            Assert.Equal(5, userService.UserStats.EnemyKillCount);
+            Assert.Equal(5, userService.UserAchievementList.First(x => x.Achievement.AchievementType == "KillEnemy").Amount);
             Assert.Equal(1, userService.UserAchievementList.First(x => x.Achievement.AchievementType == "CompleteWave").Amount);
             Assert.True(userService.GetUserPlayerSkill(2).IsUnlocked);
             game.Quit();
 
             using (var again = new GameSession(game.Folder))
             {
-                Assert.Equal(coin + 20, again.UserService.UserData.UserCoin);
-                Assert.Equal(2, again.UserService.UserData.CurrentWave);
+                Assert.Equal(coin + 25, again.UserService.UserData.UserCoin);
+                Assert.Equal(3, again.UserService.UserData.CurrentWave);
                 Assert.Equal(GameActionType.WaitForStart, again.UserService.UserData.ActionType);
-                Assert.Equal(1, again.UserService.GetUserWave(1, 1).CompleteCount);
+                Assert.Equal(1, again.UserService.GetUserWave(1, 2).CompleteCount);
             }
         }
     }
