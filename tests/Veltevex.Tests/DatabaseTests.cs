@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Melsatra.Data;
 using VELTEVEX.Business;
@@ -11,10 +9,7 @@ public class DatabaseTests
     [Fact]
     public void UpgradeMakesTheUserTablesAndASavedRowReadsBack()
     {
-        string previousData = Environment.GetEnvironmentVariable("VELTEVEX_DATA");
-        string folder = Path.Combine(Path.GetTempPath(), "veltevex-test-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("VELTEVEX_DATA", folder);
-        try
+        using (new DataFolder())
         {
             var database = new MTDSQLiteDatabaseService();
             database.Connect();
@@ -36,11 +31,6 @@ public class DatabaseTests
             Assert.Equal(3, read.MapId);
             Assert.Equal(7, read.WaveRecord);
             reopened.Disconnect();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("VELTEVEX_DATA", previousData);
-            Directory.Delete(folder, true);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Melsatra;
 using UnityEngine;
 using VELTEVEX.Services;
@@ -13,19 +12,17 @@ public sealed class GameSession : IDisposable
 {
     public const float Step = 1f / 30f;
 
-    private readonly string _previousData;
+    private readonly DataFolder _dataFolder;
 
     public GameSession(string folder = null)
     {
-        _previousData = Environment.GetEnvironmentVariable("VELTEVEX_DATA");
-        Folder = folder ?? Path.Combine(Path.GetTempPath(), "veltevex-test-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("VELTEVEX_DATA", Folder);
+        _dataFolder = new DataFolder(folder);
         Engine.Reset();
         Root = Engine.AddToScene<ProjectRoot>("ProjectRoot");
         Run(3f);
     }
 
-    public string Folder { get; private set; }
+    public string Folder { get { return _dataFolder.Folder; } }
 
     public ProjectRoot Root { get; private set; }
 
@@ -56,10 +53,6 @@ public sealed class GameSession : IDisposable
             Root.Database.Disconnect();
         }
         Engine.Reset();
-        Environment.SetEnvironmentVariable("VELTEVEX_DATA", _previousData);
-        if (Directory.Exists(Folder))
-        {
-            Directory.Delete(Folder, true);
-        }
+        _dataFolder.Dispose();
     }
 }

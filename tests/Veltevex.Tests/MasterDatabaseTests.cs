@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Melsatra.Data;
 using VELTEVEX.Business;
@@ -11,10 +9,7 @@ public class MasterDatabaseTests
     [Fact]
     public void AFreshSaveGetsTheShippedMasterRowsTheJobsNeed()
     {
-        string previousData = Environment.GetEnvironmentVariable("VELTEVEX_DATA");
-        string folder = Path.Combine(Path.GetTempPath(), "veltevex-test-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("VELTEVEX_DATA", folder);
-        try
+        using (new DataFolder())
         {
             var database = new MTDSQLiteDatabaseService();
             database.Connect();
@@ -51,11 +46,6 @@ public class MasterDatabaseTests
             Assert.Equal(0, upgrades.Single(x => x.PlayerSkillId == 2 && x.Level == 1).UpgradeCurrencyAmount);
             Assert.Equal("Coin", upgrades.Single(x => x.PlayerSkillId == 2 && x.Level == 2).UpgradeCurrencyType);
             database.Disconnect();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("VELTEVEX_DATA", previousData);
-            Directory.Delete(folder, true);
         }
     }
 }
