@@ -4,6 +4,7 @@ using System.IO;
 using Melsatra;
 using Melsatra.AdsService;
 using Melsatra.Data;
+using Melsatra.iCloudService;
 using Melsatra.SocialPlatformService.FacebookService;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -82,7 +83,14 @@ public class ProjectRoot : MonoBehaviour
         SC.Resolve<VeltevexFacebookService>().Init(new FBService(), null);
         SC.Resolve<ServerEventService>().Init();
         SC.Resolve<ServerMailService>().Init(Database.Connection);
-        SC.Resolve<CloudService>().Init();
+        CloudService cloudService = SC.Resolve<CloudService>();
+        cloudService.Init(inited =>
+        {
+            if (inited && firstLaunch)
+            {
+                cloudService.GetDatabaseFromCloud(OfferCloudRestore);
+            }
+        });
         SocialService socialService = SC.Resolve<SocialService>();
         if (socialService.CanInitAtBegin())
         {
@@ -97,6 +105,29 @@ public class ProjectRoot : MonoBehaviour
         EffectManager.Init();
         PopoverManager.Init();
         ViewManager.Init(previousVersion);
+    }
+
+    /// <summary>
+    /// A new player with a save in iCloud is asked whether to start from it.
+    /// </summary>
+    private void OfferCloudRestore(iCloudStoreData data)
+    {
+        if (data == null)
+        {
+            return;
+        }
+        ViewManager.CloudActionPanelView.Init(true, restore =>
+        {
+            if (restore)
+            {
+                SC.Resolve<CloudService>().RestoreDatabaseFromCloud(data);
+            }
+            else
+            {
+                ViewManager.CloudActionPanelView.Close();
+            }
+        });
+        ViewManager.CloudActionPanelView.Show();
     }
 
     private void OnApplicationQuit()

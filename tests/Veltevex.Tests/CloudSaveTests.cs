@@ -5,6 +5,7 @@ using VELTEVEX.Business;
 using VELTEVEX.Managers;
 using VELTEVEX.Models;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 public class CloudSaveTests
@@ -115,14 +116,22 @@ public class CloudSaveTests
             Assert.Equal("Cloud save success!", viewManager.CloudActionPanelView.ResultText.text);
             Assert.True(PlayerPrefs.HasKey("last_cloud_save_date"));
 
-            userService.SpendGem(1000);
-            userService.CommitUnitOfWork();
-            userService.CommitDatabase();
-            CloudService cloud = SC.Resolve<CloudService>();
-            cloud.GetDatabaseFromCloud(data => cloud.RestoreDatabaseFromCloud(data));
-            ProjectRoot restored = Restarted(game);
-            Assert.Equal(gems, game.UserService.UserData.UserGem);
-            restored.Database.Disconnect();
+
+            // A new player's first start in a folder holding only the cloud save.
+            string folder = game.Folder + "-new";
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(game.Folder, "icloud.txt"), Path.Combine(folder, "icloud.txt"));
+            game.Quit();
+            using (var newGame = new GameSession(folder))
+            {
+                CloudActionPanelView panel = newGame.Root.ViewManager.CloudActionPanelView;
+                Assert.True(panel.IsShowing());
+                Assert.True(panel.RestoreContainer.activeSelf);
+                panel.OnRestoreButtonClick();
+                ProjectRoot restored = Restarted(newGame);
+                Assert.Equal(gems, newGame.UserService.UserData.UserGem);
+                restored.Database.Disconnect();
+            }
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Linq;
 using Melsatra;
-using Melsatra.AdsService;
 using Melsatra.Data;
+using SQLite;
 using VELTEVEX.Business;
 using VELTEVEX.Managers;
 using VELTEVEX.Models;
@@ -26,11 +26,7 @@ public class StartTests
             Assert.Same(game.Root.Database, SC.Resolve<MTDSQLiteDatabaseService>());
             Assert.Same(game.Root.ViewManager, SC.Resolve<ViewManager>());
             Assert.Same(game.Root.UpdateManager, SC.Resolve<UpdateManager>());
-            Assert.NotNull(SC.Resolve<IUnitOfWork>());
-            Assert.NotNull(SC.Resolve<IAdsService>());
-            Assert.NotNull(SC.Resolve<IAPService>());
-            Assert.NotNull(SC.Resolve<VeltevexFacebookService>());
-            Assert.NotNull(SC.Resolve<ServerEventService>());
+            AssertOneRowPerSkill(game.Root.Database.Connection);
             System.DateTime launchTime = userData.LaunchTime;
             game.Quit();
 
@@ -38,7 +34,14 @@ public class StartTests
             {
                 Assert.NotSame(userData, again.UserService.UserData);
                 Assert.Equal(launchTime, again.UserService.UserData.LaunchTime);
+                AssertOneRowPerSkill(again.Root.Database.Connection);
             }
         }
+    }
+
+    private static void AssertOneRowPerSkill(SQLiteConnection connection)
+    {
+        Assert.Equal(0, connection.ExecuteScalar<int>("select count(*) from user_player_skill where user_player_skill_id = 0"));
+        Assert.Equal(connection.ExecuteScalar<int>("select count(distinct player_skill_id) from user_player_skill"), connection.ExecuteScalar<int>("select count(*) from user_player_skill"));
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Melsatra.Data
@@ -40,7 +41,8 @@ namespace Melsatra.Data
         }
 
         /// <summary>
-        /// Saved rows are inserted or replaced by their primary key, removed rows deleted by it.
+        /// Saved rows are inserted or replaced by their primary key, removed rows deleted by it. A
+        /// row saved before it was created (its AutoIncrement key still 0) is left to its Create.
         /// </summary>
         public void Commit()
         {
@@ -49,6 +51,11 @@ namespace Melsatra.Data
                 SQLiteConnection connection = IDataAccessObjectExtensionMethods.Connection;
                 foreach (IDataAccessObject dataAccessObject in _SavedList)
                 {
+                    TableMapping.Column key = connection.GetMapping(dataAccessObject.GetType()).PK;
+                    if (key != null && key.IsAutoInc && Convert.ToInt64(key.GetValue(dataAccessObject)) == 0)
+                    {
+                        continue;
+                    }
                     connection.InsertOrReplace(dataAccessObject);
                 }
                 foreach (IDataAccessObject dataAccessObject in _RemovedList)

@@ -571,8 +571,8 @@ namespace VELTEVEX.Managers
             	? UserService.GetOtherText("PlayerSkillDescription", userPlayerSkill.PlayerSkillId).Replace("[AMOUNT]", "<color=#00ACB6>" + Converters.FloatText(userPlayerSkill.CurrentPlayerSkillUpgrade.Amount) + "</color>")
             	: UserService.GetOtherText("PlayerSkillDescription", userPlayerSkill.PlayerSkillId).Replace("[AMOUNT]", "<color=#00ACB6>" + Converters.FloatText(userPlayerSkill.NextPlayerSkillUpgrade.Amount) + "</color>");
         	result = (userPlayerSkill.CurrentPlayerSkillUpgrade != null)
-            	? result.Replace("[AMOUNT_PERCENTAGE]", "<color=#00ACB6>" + (userPlayerSkill.CurrentPlayerSkillUpgrade.Amount * 100).ToString() + "</color>")
-            	: result.Replace("[AMOUNT_PERCENTAGE]", "<color=#00ACB6>" + (userPlayerSkill.NextPlayerSkillUpgrade.Amount * 100).ToString() + "</color>");
+            	? result.Replace("[AMOUNT_PERCENTAGE]", "<color=#00ACB6>" + Converters.FloatText(userPlayerSkill.CurrentPlayerSkillUpgrade.Amount * 100) + "</color>")
+            	: result.Replace("[AMOUNT_PERCENTAGE]", "<color=#00ACB6>" + Converters.FloatText(userPlayerSkill.NextPlayerSkillUpgrade.Amount * 100) + "</color>");
         	result = (userPlayerSkill.CurrentPlayerSkillUpgrade != null)
 				? result.Replace("[DURATION]", "<color=#00ACB6>" + userPlayerSkill.CurrentPlayerSkillUpgrade.Duration.ToString() + "</color>")
             	: result.Replace("[DURATION]", "<color=#00ACB6>" + userPlayerSkill.NextPlayerSkillUpgrade.Duration.ToString() + "</color>");

@@ -2063,6 +2063,8 @@ namespace VELTEVEX.Services
 			switch (userPlayerSkill.PlayerSkillId) {
 			case 2:
 			case 3:
+			case 8:
+			case 9:
 			case 16:
 				userPlayerSkill.ActionType = VELTEVEX.Business.UserPlayerSkill.Cooldown;
 				break;

@@ -325,7 +325,7 @@ namespace VELTEVEX.Views
                 // every other type always passes straight down.
                 if (goDown)
                 {
-                    if (!IsBlocked(slot + 4) || enemyWave.EnemyType != "Small") // can go left or right
+                    if (!IsBlocked(slot) || enemyWave.EnemyType != "Small") // can go left or right
                     {
                         goDown = false;
                         if (slot == 9)
