@@ -1,4 +1,4 @@
-// Stand-in for ClockStone Audio Toolkit (AudioController, AudioObject; global namespace): no sound device; it records what plays and each category's volume.
+// Stand-in for ClockStone Audio Toolkit (AudioController, AudioObject; global namespace): no sound device; it keeps the music playing and each category's volume.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,7 +8,6 @@ public class AudioController : MonoBehaviour
 {
     private static AudioController _Instance;
 
-    private readonly List<string> _played = new List<string>();
     private readonly Dictionary<string, float> _volumes = new Dictionary<string, float>();
     private string _music;
 
@@ -24,9 +23,6 @@ public class AudioController : MonoBehaviour
         }
     }
 
-    // The sounds and music played since the scene began, in order.
-    public static IList<string> Played { get { return Instance._played.AsReadOnly(); } }
-
     private void Awake()
     {
         _Instance = this;
@@ -34,7 +30,6 @@ public class AudioController : MonoBehaviour
 
     public static AudioObject Play(string audioID)
     {
-        Instance._played.Add(audioID);
         return null;
     }
 
@@ -42,10 +37,6 @@ public class AudioController : MonoBehaviour
     public static AudioObject PlayMusic(string audioID, float volume = 1f, float delay = 0f, float startTime = 0f)
     {
         Instance._music = audioID;
-        if (audioID != null)
-        {
-            Instance._played.Add(audioID);
-        }
         return null;
     }
 

@@ -517,9 +517,11 @@ namespace UnityEngine
         }
 
         // Each null serialized Component/GameObject field gets a blank object, as the scene file
-        // would have, and each null Sprite/Texture2D field blank art. A script type of the game or a plug-in that is already in the scene gets that
-        // instance; the engine's own components (Text, Image, ...) are always new. Blank views
-        // (a class named BaseView among the bases) start hidden.
+        // would have, each null Sprite/Texture2D field blank art, and each null list or array an
+        // empty one, as Unity's serializer gives it. A script type of the game or a plug-in that is
+        // already in the scene gets that instance, unless the owner holds it in another field; the
+        // engine's own components (Text, Image, ...) are always new. Blank views (a class named
+        // BaseView among the bases) start hidden.
         private static void Fill(Component owner)
         {
             for (Type t = owner.GetType(); t != typeof(Object); t = t.BaseType)
@@ -533,6 +535,11 @@ namespace UnityEngine
                         f.SetValue(owner, type == typeof(Sprite) ? (Object)new Sprite { name = f.Name } : new Texture2D(1, 1) { name = f.Name });
                         continue;
                     }
+                    if (Serialized(f) && f.GetValue(owner) == null && (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))))
+                    {
+                        f.SetValue(owner, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+                        continue;
+                    }
                     if (!Serialized(f) || f.GetValue(owner) != null || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
                     {
                         continue;
@@ -540,7 +547,7 @@ namespace UnityEngine
                     Component value = null;
                     if (typeof(MonoBehaviour).IsAssignableFrom(type) && !(type.Namespace ?? "").StartsWith("UnityEngine"))
                     {
-                        value = _Behaviours.Find(type.IsInstanceOfType);
+                        value = _Behaviours.Find(b => type.IsInstanceOfType(b) && !Holds(owner, b));
                     }
                     if (value == null && !type.IsAbstract)
                     {
@@ -564,6 +571,22 @@ namespace UnityEngine
                     f.SetValue(owner, value);
                 }
             }
+        }
+
+        // Whether a serialized field of the owner holds the object already.
+        private static bool Holds(Component owner, Object value)
+        {
+            for (Type t = owner.GetType(); t != typeof(Object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Members))
+                {
+                    if (Serialized(f) && ReferenceEquals(f.GetValue(owner), value))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         // Clones the object's GameObject with its children and components (serialized fields

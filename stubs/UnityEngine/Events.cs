@@ -1,25 +1,13 @@
 // Stand-in for Unity's engine (UnityEngine.Events): the event a Button raises when clicked.
-using System.Collections.Generic;
-
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    // Its listeners are the calls the scene file sets on the button; there is no scene file.
     public class UnityEvent
     {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call)
-        {
-            _listeners.Add(call);
-        }
-
         public void Invoke()
         {
-            foreach (UnityAction call in _listeners.ToArray())
-            {
-                call();
-            }
         }
     }
 }

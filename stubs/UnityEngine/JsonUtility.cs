@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, _Options); }
 
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), _Options); }
-
         // As Unity: fields only (public, or [SerializeField]), no properties.
         private static void FieldsOnly(JsonTypeInfo info)
         {

@@ -72,42 +72,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        private float WorldRadius
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            }
-        }
-
-        internal override float DistanceTo(Vector3 point) { return Math.Max(0f, Vector3.Distance(point, WorldCenter(center)) - WorldRadius); }
-
-        internal override bool Overlaps(Vector3 boxCenter, Vector3 halfExtents)
-        {
-            Vector3 c = WorldCenter(center);
-            Vector3 d = new Vector3(Math.Max(0f, Math.Abs(c.x - boxCenter.x) - halfExtents.x), Math.Max(0f, Math.Abs(c.y - boxCenter.y) - halfExtents.y), Math.Max(0f, Math.Abs(c.z - boxCenter.z) - halfExtents.z));
-            return d.magnitude <= WorldRadius;
-        }
-
-        internal override float Hit(Vector3 origin, Vector3 direction)
-        {
-            Vector3 oc = origin - WorldCenter(center);
-            float r = WorldRadius, b = Vector3.Dot(oc, direction), c = Vector3.Dot(oc, oc) - r * r, disc = b * b - c;
-            if (c <= 0f || disc < 0f)
-            {
-                return -1f;
-            }
-            float t = -b - (float)Math.Sqrt(disc);
-            return t >= 0f ? t : -1f;
-        }
-    }
-
     public struct Ray
     {
         public Ray(Vector3 origin, Vector3 direction)

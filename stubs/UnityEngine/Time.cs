@@ -8,8 +8,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get { return (float)_time; } }
-        public static float unscaledTime { get { return (float)_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }

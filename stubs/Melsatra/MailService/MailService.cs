@@ -28,8 +28,6 @@ namespace Melsatra.MailService
             }
         }
 
-        private SQLiteConnection _Connection;
-
         private string FilePath
         {
             get { return Path.Combine(UnityEngine.Application.persistentDataPath, "mail.json"); }
@@ -37,7 +35,6 @@ namespace Melsatra.MailService
 
         public void Init(SQLiteConnection connection, string deviceId, string appId, Action<bool> callback)
         {
-            _Connection = connection;
             if (callback != null)
             {
                 callback(true);
@@ -46,7 +43,6 @@ namespace Melsatra.MailService
 
         public void SetSQLiteConnection(SQLiteConnection connection)
         {
-            _Connection = connection;
         }
 
         public void GetMailList(Action<List<MailInfo>> callback, bool forceUpdate)
