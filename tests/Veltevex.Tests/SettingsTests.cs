@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using VELTEVEX.Managers;
 using VELTEVEX.Models;
 using VELTEVEX.Services;
@@ -17,7 +18,6 @@ public class SettingsTests
         {
             IUserService userService = game.UserService;
             SettingPanelView settings = game.Root.ViewManager.SettingPanelView;
-            settings.CheatObjects = new GameObject[0];
             settings.Init();
             Assert.Equal("Music:On", settings.MusicText.text);
 
@@ -52,16 +52,24 @@ public class SettingsTests
             Assert.Equal("Gem Pack", userService.GetOtherText("StoreProductName", 102));
             Assert.Equal(string.Empty, userService.GetUIText("NoSuchText"));
 
-            // SettingPanelView.OnFRButtonClick.
-            userService.SetLanguage("FR");
+            // The buffs HUDView.Init holds; the stand-in scene stops the start before it.
+            game.Root.ViewManager.HUDView.DamageBuff = userService.GetUserBonus("DamageBuff");
+            game.Root.ViewManager.HUDView.EarnCoinBuff = userService.GetUserBonus("EarnCoinBuff");
+            SettingPanelView settings = game.Root.ViewManager.SettingPanelView;
+            settings.Init();
+            // The scene's language labels carry an Outline.
+            foreach (Text label in new[] { settings.ENText, settings.ZHTWText, settings.ZHCNText, settings.FRText, settings.PTBRText, settings.JPText, settings.KRText })
+            {
+                label.gameObject.AddComponent<Outline>();
+            }
+            settings.OnFRButtonClick();
+            Assert.Equal("Musique:Activé", settings.MusicText.text);
             game.Quit();
             using (var again = new GameSession(game.Folder))
             {
                 Assert.Equal("FR", again.UserService.CurrentLanguage);
-                ViewManager viewManager = again.Root.ViewManager;
-                Assert.Equal("Chargement...", viewManager.LoadingScreenView.LoadingText.text);
-                viewManager.CloudActionPanelView.Init(false);
-                Assert.Equal("Sauvegarde dans le cloud", viewManager.CloudActionPanelView.BackupText.text);
+                Assert.Equal("Pack de gemmes", again.UserService.GetOtherText("StoreProductName", 102));
+                Assert.Equal("Chargement...", again.Root.ViewManager.LoadingScreenView.LoadingText.text);
             }
         }
     }
