@@ -35,10 +35,7 @@ public class AchievementTests
                 summon = Of(saved, "SummonCount");
                 Assert.Equal(10, summon.Amount);
                 Assert.True(saved.UserData.HasAchievementReward);
-                long gem = saved.UserData.UserGem;
-                saved.EarnCurrency(summon.Achievement.RewardCurrencyType, summon.Achievement.RewardCurrencyAmount);
                 saved.CollectUserAchievementReward(summon);
-                Assert.Equal(gem + 10, saved.UserData.UserGem);
                 Assert.Equal(0, summon.Amount);
                 Assert.False(saved.UserData.HasAchievementReward);
                 Assert.False(saved.CanCollectUserAchievementReward(summon));

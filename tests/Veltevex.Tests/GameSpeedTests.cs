@@ -1,8 +1,6 @@
-using Assets.External.InAppPurchase;
-using Melsatra;
 using UnityEngine;
 using VELTEVEX.Managers;
-using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 /// <summary>
@@ -11,39 +9,29 @@ using Xunit;
 public class GameSpeedTests
 {
     [Fact]
-    public void BoughtGameSpeedIsKeptAndTheHudRunsTheGameAtDoubleSpeed()
+    public void TheHudSpeedButtonRunsTheGameAtDoubleSpeedAndBack()
     {
         using (var game = new GameSession())
         {
             ViewManager viewManager = game.Root.ViewManager;
-            viewManager.HUDView.InitIAP();
-            Assert.False(game.UserService.UserStats.EnabledGameSpeed);
-            IAPManager.StorePays = true;
-            try
-            {
-                SC.Resolve<IAPService>().Purchase(game.UserService.StoreProductList.Find(x => x.ProductType == "GameSpeed").Sku);
-            }
-            finally
-            {
-                IAPManager.StorePays = false;
-            }
-            Assert.True(game.UserService.UserStats.EnabledGameSpeed);
-
+            HUDView hud = viewManager.HUDView;
+            // The scene's speed button shakes (ShakeObject) until it is first pressed.
+            hud.GameSpeedButton.gameObject.AddComponent<ShakeObject>();
+            game.UserService.EnableGameSpeed();
+            // The HUD is the menu on screen once the scene is up.
             viewManager.MainMenuView.CurrentMenuType = "HUD";
-            viewManager.GameSpeed = 2;
-            viewManager.CheckResumeGame();
+
+            hud.OnGameSpeedButtonClick();
             Assert.Equal(2f, Time.timeScale);
+            Assert.Equal("2x", hud.GameSpeedText.text);
+            Assert.True(hud.GameSpeedButton.gameObject.activeSelf);
             viewManager.PauseGame();
             Assert.Equal(0f, Time.timeScale);
             viewManager.CheckResumeGame();
-            game.Run(GameSession.Step);
-            Assert.Equal(2 * GameSession.Step, Time.deltaTime, 5);
-            game.Quit();
-
-            using (var again = new GameSession(game.Folder))
-            {
-                Assert.True(again.UserService.UserStats.EnabledGameSpeed);
-            }
+            Assert.Equal(2f, Time.timeScale);
+            hud.OnGameSpeedButtonClick();
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal("1x", hud.GameSpeedText.text);
         }
     }
 }

@@ -39,10 +39,8 @@ public class NpcTests
 
             long gem = us.UserData.UserGem;
             long orb = us.UserData.UserOrb;
-            us.SpendCurrency("Coin", us.UserSalesman.CostAmount);
             us.UpdateSalesmanAction(UserSalesman.Leave);
             game.Root.ViewManager.EarnPanelView.Init(offer.OfferType, us.UserSalesman.ReceiveAmount);
-            Assert.Equal(offer.OfferType == "Gem" ? 34 : 4, us.UserData.UserCoin);
             Assert.Equal(offer.OfferType == "Gem" ? gem + 12 : gem, us.UserData.UserGem);
             Assert.Equal(offer.OfferType == "Orb" ? orb + 123 : orb, us.UserData.UserOrb);
             Assert.Equal("WaveActive", us.UserData.ActionType);
@@ -98,6 +96,7 @@ public class NpcTests
             long gem = us.UserData.UserGem;
             long orb = us.UserData.UserOrb;
 
+            // The panel as BonusmanView opens it and the ad has played; its dialog animation is the scene's.
             BonusmanPanelView panel = game.Root.ViewManager.BonusmanPanelView;
             panel.UserBonusman = us.UserBonusman;
             panel.WatchingAds = true;

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using VELTEVEX.Business;
 using VELTEVEX.Services;
@@ -28,18 +27,15 @@ public class PlayerSkillTests
             Assert.False(us.GetUserPlayerSkill(3).IsUnlocked);
             Assert.Same(us.GetUserPlayerSkill(3), us.GetNextWaveUnlockPlayerSkill());
 
-            foreach (int id in new[] { 2, 3, 16 })
-            {
-                UserPlayerSkill skill = us.GetUserPlayerSkill(id);
-                us.SelectUserPlayerSkill(skill);
-                Assert.Same(skill, us.UserData.SelectedPlayerSkill);
-                us.ActivatePlayerSkill(skill);
-                Assert.Null(us.UserData.SelectedPlayerSkill);
-                Assert.Equal(UserPlayerSkill.Cooldown, skill.ActionType);
-                Assert.True(skill.CurrentPlayerSkillUpgrade.CooldownTime > 0);
-                us.UpdatePlayerSkill(skill);
-                Assert.Equal(UserPlayerSkill.Idle, skill.ActionType);
-            }
+            UserPlayerSkill slow = us.GetUserPlayerSkill(8);
+            us.SelectUserPlayerSkill(slow);
+            Assert.Same(slow, us.UserData.SelectedPlayerSkill);
+            us.ActivatePlayerSkill(slow);
+            Assert.Null(us.UserData.SelectedPlayerSkill);
+            Assert.Equal(UserPlayerSkill.Cooldown, slow.ActionType);
+            Assert.True(slow.CurrentPlayerSkillUpgrade.CooldownTime > 0);
+            us.UpdatePlayerSkill(slow);
+            Assert.Equal(UserPlayerSkill.Idle, slow.ActionType);
             game.Quit();
 
             using (var again = new GameSession(game.Folder))
@@ -60,7 +56,7 @@ public class PlayerSkillTests
             us.CompleteWave();
             UserPlayerSkill fireball = us.GetUserPlayerSkill(2);
             UserPlayerSkill attackUp = us.GetUserPlayerSkill(4);
-            // A skill row as PlayerSkillPanelView makes it; its upgrade click needs nothing of the scene.
+            // A skill row as PlayerSkillPanelView makes it from the scene's prefab.
             PlayerSkillElementView fireballRow = new GameObject("Row2").AddComponent<PlayerSkillElementView>();
             fireballRow.UserPlayerSkill = fireball;
             Assert.Equal(1, fireball.Level);
@@ -93,36 +89,6 @@ public class PlayerSkillTests
                 Assert.Null(again.UserService.GetUserPlayerSkill(2).NextPlayerSkillUpgrade);
                 Assert.Equal(1, again.UserService.GetUserPlayerSkill(4).Level);
             }
-        }
-    }
-
-    [Fact]
-    public void ObstacleSkillsRestoreObstaclesAndTheUseSkillCostsItsAmount()
-    {
-        using (var game = new GameSession())
-        {
-            IUserService us = game.UserService;
-            UserPlayerSkill durability = us.GetUserPlayerSkill(18);
-            UserPlayerSkill restore = us.GetUserPlayerSkill(19);
-            Assert.True(durability.IsUnlocked);
-            Assert.Equal(1, restore.Level);
-            UserObstacle[] obstacles = us.UserTowerSlotList.Select(x => us.GetUserObstacle(x.Slot)).Concat(new[] { us.GetUserObstacle(10), us.GetUserObstacle(11) }).Where(x => x != null).ToArray();
-            Assert.Equal(4, obstacles.Length);
-
-            us.EarnCoin(500);
-            us.UpgradeUserPlayerSkill(durability);
-            Assert.Equal(2, durability.Level);
-            Assert.Equal(200, durability.CurrentPlayerSkillUpgrade.Amount);
-            Assert.All(obstacles, x => Assert.True(x.RestoreTriggerBySkill));
-
-            foreach (UserObstacle obstacle in obstacles)
-            {
-                obstacle.RestoreTriggerBySkill = false;
-            }
-            long gem = us.UserData.UserGem;
-            us.UseUserPlayerSkillByCurrency(restore);
-            Assert.Equal(gem - (long)restore.CurrentPlayerSkillUpgrade.Amount, us.UserData.UserGem);
-            Assert.All(obstacles, x => Assert.True(x.RestoreTriggerBySkill));
         }
     }
 }

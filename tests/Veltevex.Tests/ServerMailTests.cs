@@ -28,6 +28,7 @@ public class ServerMailTests
             // ServerMailElementView.OnRewardButtonClick, for each mail of the list.
             long gems = userService.UserData.UserGem;
             long coins = userService.UserData.UserCoin;
+            // A mail row as ServerMailPanelView makes it from the scene's prefab.
             ServerMailElementView element = new GameObject("ServerMailElement").AddComponent<ServerMailElementView>();
             element.MailInfo = mails[0];
             panel.CollectMail(element);

@@ -9,7 +9,7 @@ using Xunit;
 
 public class StoreTests
 {
-    // A store row as StorePanelView makes it; its buy handler needs nothing of the scene.
+    // A store row as StorePanelView makes it from the scene's prefab.
     private static StoreElementView Row(IUserService userService, string productType)
     {
         StoreElementView row = new GameObject(productType).AddComponent<StoreElementView>();
@@ -53,6 +53,12 @@ public class StoreTests
             Row(userService, "Coin").OnBuyButtonClick();
             Assert.Equal(gems + 90, userData.UserGem);
             Assert.Equal(coins + 1000, userData.UserCoin);
+            game.Quit();
+
+            using (var again = new GameSession(game.Folder))
+            {
+                Assert.True(again.UserService.UserStats.EnabledGameSpeed);
+            }
         }
     }
 
@@ -75,6 +81,7 @@ public class StoreTests
             Assert.InRange(starter.RemainTime, duration - 5, duration - 2);
 
             StoreProductBundlePanelView panel = viewManager.StoreProductBundlePanelView;
+            // What the panel's Init would hold; its Init needs the scene's tower animation.
             panel.UserStoreProductBundle = starter;
             long coins = userData.UserCoin;
             long gems = userData.UserGem;

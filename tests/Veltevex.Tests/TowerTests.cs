@@ -44,6 +44,7 @@ public class TowerTests
             Assert.Same(tower, second.UserTower);
 
             us.EarnCoin(400 - us.UserData.UserCoin);
+            // What the panel's Init would hold; its Init needs the scene's tower animation.
             game.Root.ViewManager.TowerDetailPanelView.UserTower = tower;
             game.Root.ViewManager.TowerDetailPanelView.OnUpgradeButtonClick();
             game.Root.ViewManager.TowerDetailPanelView.OnUpgradeButtonClick();

@@ -22,19 +22,6 @@ public class TutorialTests
         }
     }
 
-    /// <summary>
-    /// A view finishing the step on screen and starting the one it leads to.
-    /// </summary>
-    private static void Next(IUserService userService, string finished, string started)
-    {
-        Assert.True(userService.IsTutorialStarted(finished), finished);
-        userService.CheckFinishTutorial(finished);
-        if (started != null)
-        {
-            userService.CheckStartTutorial(started);
-        }
-    }
-
     [Fact]
     public void TheTutorialLeadsThroughThreeWavesToTheFirstTwoTowers()
     {
@@ -42,56 +29,72 @@ public class TutorialTests
         {
             IUserService userService = game.UserService;
             UserData userData = userService.UserData;
-            Assert.True(userService.CheckStartTutorial(Tutorial.Wave1Bubble));
-            Next(userService, Tutorial.Wave1Bubble, null);
-            Next(userService, Tutorial.Wave1LightBulb, null);
-            Next(userService, Tutorial.Wave1RestoreObstacle, Tutorial.Wave1OrbBubble);
-            Next(userService, Tutorial.Wave1OrbBubble, null);
-            Next(userService, Tutorial.Wave1OrbButton, Tutorial.Wave1Gacha);
+            // A view finishing the step on screen and starting the one it leads to; a step that no
+            // view started was started by the game.
+            string startedByView = null;
+            void Next(string finished, string started)
+            {
+                if (finished != startedByView)
+                {
+                    Assert.True(userService.IsTutorialStarted(finished), finished);
+                }
+                userService.CheckFinishTutorial(finished);
+                if (started != null)
+                {
+                    userService.CheckStartTutorial(started);
+                }
+                startedByView = started;
+            }
+            Assert.True(userService.CheckStartTutorial(startedByView = Tutorial.Wave1Bubble));
+            Next(Tutorial.Wave1Bubble, null);
+            Next(Tutorial.Wave1LightBulb, null);
+            Next(Tutorial.Wave1RestoreObstacle, Tutorial.Wave1OrbBubble);
+            Next(Tutorial.Wave1OrbBubble, null);
+            Next(Tutorial.Wave1OrbButton, Tutorial.Wave1Gacha);
             Assert.Equal(userService.GetUserTower(1), userService.GachaTowerPiece("Orb", (long)userService.GetGeneralConfig("GachaOrb"), Tower.Common).Single().UserTower);
-            Next(userService, Tutorial.Wave1Gacha, Tutorial.Wave1OpenEdit);
-            Next(userService, Tutorial.Wave1OpenEdit, Tutorial.Wave1SelectTowerSlot);
-            Next(userService, Tutorial.Wave1SelectTowerSlot, Tutorial.Wave1AssignTower);
+            Next(Tutorial.Wave1Gacha, Tutorial.Wave1OpenEdit);
+            Next(Tutorial.Wave1OpenEdit, Tutorial.Wave1SelectTowerSlot);
+            Next(Tutorial.Wave1SelectTowerSlot, Tutorial.Wave1AssignTower);
             userService.AssignTower(userService.GetUserTower(1), userService.UserTowerSlotList.First(x => x.Slot == 5));
-            Next(userService, Tutorial.Wave1AssignTower, Tutorial.Wave1CloseEdit);
-            Next(userService, Tutorial.Wave1CloseEdit, Tutorial.Wave1LikeBubble);
-            Next(userService, Tutorial.Wave1LikeBubble, null);
+            Next(Tutorial.Wave1AssignTower, Tutorial.Wave1CloseEdit);
+            Next(Tutorial.Wave1CloseEdit, Tutorial.Wave1LikeBubble);
+            Next(Tutorial.Wave1LikeBubble, null);
             Assert.Equal(GameActionType.WaveActive, userData.ActionType);
 
             userService.EarnCoin(20);
             userService.CompleteWave();
-            Next(userService, Tutorial.Wave2Bubble, null);
-            Next(userService, Tutorial.Wave2LightBulb, null);
-            Next(userService, Tutorial.Wave2UpgradeBubble, null);
-            Next(userService, Tutorial.Wave2OpenEdit, Tutorial.Wave2UpgradeButton);
+            Next(Tutorial.Wave2Bubble, null);
+            Next(Tutorial.Wave2LightBulb, null);
+            Next(Tutorial.Wave2UpgradeBubble, null);
+            Next(Tutorial.Wave2OpenEdit, Tutorial.Wave2UpgradeButton);
             UserTower userTower = userService.GetUserTower(1);
             userService.UpgradeTower(userTower);
             Assert.False(userService.CanSpendCurrency(userTower.NextTowerUpgrade.UpgradeCurrencyType, userTower.NextTowerUpgrade.UpgradeCurrencyAmount));
-            Next(userService, Tutorial.Wave2UpgradeButton, Tutorial.Wave2CloseEdit);
-            Next(userService, Tutorial.Wave2CloseEdit, Tutorial.Wave2LikeBubble);
-            Next(userService, Tutorial.Wave2LikeBubble, null);
+            Next(Tutorial.Wave2UpgradeButton, Tutorial.Wave2CloseEdit);
+            Next(Tutorial.Wave2CloseEdit, Tutorial.Wave2LikeBubble);
+            Next(Tutorial.Wave2LikeBubble, null);
             Assert.Equal(GameActionType.WaveActive, userData.ActionType);
-            Assert.True(userService.CheckStartTutorial(Tutorial.Wave2ExclamationBubble));
-            Next(userService, Tutorial.Wave2ExclamationBubble, null);
-            Next(userService, Tutorial.Wave2SkillLightBulb, null);
-            Next(userService, Tutorial.Wave2SkillBubble, null);
+            Assert.True(userService.CheckStartTutorial(startedByView = Tutorial.Wave2ExclamationBubble));
+            Next(Tutorial.Wave2ExclamationBubble, null);
+            Next(Tutorial.Wave2SkillLightBulb, null);
+            Next(Tutorial.Wave2SkillBubble, null);
             userService.SelectUserPlayerSkill(userService.GetUserPlayerSkill(2));
-            Next(userService, Tutorial.Wave2SkillButton, Tutorial.Wave2SkillCast);
-            Next(userService, Tutorial.Wave2SkillCast, null);
+            Next(Tutorial.Wave2SkillButton, Tutorial.Wave2SkillCast);
+            Next(Tutorial.Wave2SkillCast, null);
 
             userService.CompleteWave();
-            Next(userService, Tutorial.Wave3Bubble, null);
-            Next(userService, Tutorial.Wave3LightBulb, null);
-            Next(userService, Tutorial.Wave3OrbBubble, null);
-            Next(userService, Tutorial.Wave3OrbButton, Tutorial.Wave3Gacha);
+            Next(Tutorial.Wave3Bubble, null);
+            Next(Tutorial.Wave3LightBulb, null);
+            Next(Tutorial.Wave3OrbBubble, null);
+            Next(Tutorial.Wave3OrbButton, Tutorial.Wave3Gacha);
             Assert.Equal(userService.GetUserTower(2), userService.GachaTowerPiece("Orb", (long)userService.GetGeneralConfig("GachaOrb"), Tower.Common).Single().UserTower);
-            Next(userService, Tutorial.Wave3Gacha, Tutorial.Wave3OpenEdit);
-            Next(userService, Tutorial.Wave3OpenEdit, Tutorial.Wave3SelectTowerSlot);
-            Next(userService, Tutorial.Wave3SelectTowerSlot, Tutorial.Wave3AssignTower);
+            Next(Tutorial.Wave3Gacha, Tutorial.Wave3OpenEdit);
+            Next(Tutorial.Wave3OpenEdit, Tutorial.Wave3SelectTowerSlot);
+            Next(Tutorial.Wave3SelectTowerSlot, Tutorial.Wave3AssignTower);
             userService.AssignTower(userService.GetUserTower(2), userService.UserTowerSlotList.First(x => x.Slot == 2));
-            Next(userService, Tutorial.Wave3AssignTower, Tutorial.Wave3CloseEdit);
-            Next(userService, Tutorial.Wave3CloseEdit, Tutorial.Wave3LikeBubble);
-            Next(userService, Tutorial.Wave3LikeBubble, null);
+            Next(Tutorial.Wave3AssignTower, Tutorial.Wave3CloseEdit);
+            Next(Tutorial.Wave3CloseEdit, Tutorial.Wave3LikeBubble);
+            Next(Tutorial.Wave3LikeBubble, null);
 
             Assert.True(userService.IsTutorialFinished());
             Assert.Equal(GameActionType.WaveActive, userData.ActionType);

@@ -18,6 +18,7 @@ public class WaveTests
     {
         IUserService userService = game.UserService;
         MapView mapView = game.Root.ViewManager.MapView;
+        // What MapView.Init sets before it needs the scene's waypoints.
         mapView.UserData = userService.UserData;
         mapView.ParseEnemySequence();
         foreach (WaveNode waveNode in mapView.WaveNodeList.Where(x => x.EnemyCount > 0))
@@ -80,6 +81,7 @@ public class WaveTests
             IUserService userService = game.UserService;
             ViewManager viewManager = game.Root.ViewManager;
             UserData userData = userService.UserData;
+            // What MapView.Init sets before it needs the scene's waypoints.
             viewManager.MapView.UserData = userData;
             userService.UpdateGameAction(GameActionType.WaveActive);
             long gem = userData.UserGem;
@@ -111,6 +113,7 @@ public class WaveTests
             ViewManager viewManager = game.Root.ViewManager;
             TryAgainPanelView tryAgain = viewManager.TryAgainPanelView;
             UserData userData = userService.UserData;
+            // What MapView.Init sets before it needs the scene's waypoints.
             viewManager.MapView.UserData = userData;
             CloudSaveTests.FinishTutorial(userService);
             userService.UpdateGameAction(GameActionType.WaveActive);
