@@ -43,7 +43,7 @@ public class PlayerSkillEffect : MonoBehaviour
         _cb = cb;
         _mapView = mapView;
 
-        transform.position = transform.position;
+        transform.position = position;
 
         UserPlayerSkill = userPlayerSkill;
 

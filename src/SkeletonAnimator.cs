@@ -49,6 +49,12 @@ public abstract class SkeletonAnimator : MonoBehaviour
 
     private Action<string> _eventCallBack { get; set; }
 
+    /// <summary>
+    /// When set, Complete and End reach the callbacks only from this entry, the last of a played
+    /// list; null lets them come from any entry.
+    /// </summary>
+    private TrackEntry _callbackEntry { get; set; }
+
     protected virtual Skeleton Skeleton
     {
         get
@@ -208,7 +214,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
 
     public void OnAnimationEnd(TrackEntry trackEntry)
     {
-        if (this._endCallback != null)
+        if (this._endCallback != null && (this._callbackEntry == null || this._callbackEntry == trackEntry))
         {
             this._endCallback();
         }
@@ -216,7 +222,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
 
     public void OnAnimationComplete(TrackEntry trackEntry)
     {
-        if (this._completeCallback != null)
+        if (this._completeCallback != null && (this._callbackEntry == null || this._callbackEntry == trackEntry))
         {
             this._completeCallback();
         }
@@ -239,6 +245,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
         Action completeCallback = null, Action startCallback = null)
     {
         this._startCallback = startCallback;
+        this._callbackEntry = null;
 
         // A looping entry raises Complete on every cycle. Its callback is therefore hooked to End,
         // which fires once, when the entry is replaced or cleared.
@@ -282,13 +289,18 @@ public abstract class SkeletonAnimator : MonoBehaviour
         }
 
         // The first name replaces the track. Later names queue with delay 0, each starting when
-        // the previous one ends. Only the last can loop.
+        // the previous one ends. Only the last can loop, and only the last calls back.
         for (int i = 0; i < animations.Length; i++)
         {
             if (i == 0)
             {
-                this.AnimationState.SetAnimation(DEFAULT_TRACK,
-                    animations[i], false).TrackEnd = float.MaxValue;
+                bool loop = animations.Length == 1 && loopInLastAnimation;
+                this._callbackEntry = this.AnimationState.SetAnimation(DEFAULT_TRACK,
+                    animations[i], loop);
+                if (!loop)
+                {
+                    this._callbackEntry.TrackEnd = float.MaxValue;
+                }
             }
             else if (i < animations.Length - 1)
             {
@@ -297,7 +309,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
             }
             else
             {
-                this.AnimationState.AddAnimation(DEFAULT_TRACK,
+                this._callbackEntry = this.AnimationState.AddAnimation(DEFAULT_TRACK,
                     animations[i], i == animations.Length - 1 && loopInLastAnimation, 0);
             }
         }

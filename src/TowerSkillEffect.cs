@@ -116,11 +116,11 @@ public class TowerSkillEffect : MonoBehaviour
 			_targetPosition = targetPosition;
             if (_target != null)
             {
-                _fromRight = _target.transform.position.x > transform.position.x;
+                _fromRight = _target.transform.position.x < transform.position.x;
             }
             else
             {
-                _fromRight = _targetPosition.x > transform.position.x;
+                _fromRight = _targetPosition.x < transform.position.x;
             }
             // Same sorting-order hold as TowerAttack: 0.8 s at travelSpeed 100.
             _updateSortingOrderCountdown = 0.2f * (400 / travelSpeed);
@@ -183,7 +183,10 @@ public class TowerSkillEffect : MonoBehaviour
             if (_target != null && _target.CanTarget())
             {
                 TriggerSkillEffect(_target);
-                _target.AttachImpactEffect(impactEffect, _target.transform);
+                if (!ImpactEffectOnEnemies && impactEffect != null)
+                {
+                    _target.AttachImpactEffect(impactEffect, _target.transform);
+                }
             }
             else if (impactEffect != null)
             {
@@ -240,8 +243,8 @@ public class TowerSkillEffect : MonoBehaviour
             case "ForwardSquare":
                 // The box centre is pushed forward by the impact radius, so the box starts at the
                 // tower. Half extents are 49.875 wide and radius*66.5 long, e.g. radius 2 covers a
-                // 266-unit strip.
-                cols = Physics.OverlapBox(transform.position + _targetDir.normalized * UserTower.TowerSkill.ImpactRadius * 66.5f, new Vector3(49.875f, UserTower.TowerSkill.ImpactRadius * 66.5f));
+                // 266-unit strip; the box is turned so that its length lies along the aim.
+                cols = Physics.OverlapBox(transform.position + _targetDir.normalized * UserTower.TowerSkill.ImpactRadius * 66.5f, new Vector3(49.875f, UserTower.TowerSkill.ImpactRadius * 66.5f), Quaternion.AngleAxis(Mathf.Atan2(_targetDir.y, _targetDir.x) * Mathf.Rad2Deg - 90f, Vector3.forward));
                 foreach (var col in cols)
                 {
                     if (col.tag == "Enemy")

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): 3D physics queries against the colliders' own
-// positions and sizes (boxes axis-aligned, scaled, not rotated); nothing is simulated.
+// positions and sizes (colliders' boxes axis-aligned, scaled, not rotated; a queried box may
+// be turned); nothing is simulated.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +13,8 @@ namespace UnityEngine
         // Distance from point to the collider's volume (0 inside).
         internal virtual float DistanceTo(Vector3 point) { return float.PositiveInfinity; }
 
-        // Whether the box (centre, half extents) touches the collider.
-        internal virtual bool Overlaps(Vector3 center, Vector3 halfExtents) { return false; }
+        // Whether the box (centre, half extents, turned by orientation) touches the collider.
+        internal virtual bool Overlaps(Vector3 center, Vector3 halfExtents, Quaternion orientation) { return false; }
 
         // Distance along the ray (direction normalized) to the collider's surface, or -1.
         internal virtual float Hit(Vector3 origin, Vector3 direction) { return -1f; }
@@ -42,10 +43,23 @@ namespace UnityEngine
             return d.magnitude;
         }
 
-        internal override bool Overlaps(Vector3 boxCenter, Vector3 halfExtents)
+        // Separating axes: the turned box's three, then the collider's own (the world's) three.
+        internal override bool Overlaps(Vector3 boxCenter, Vector3 halfExtents, Quaternion orientation)
         {
-            Vector3 c = WorldCenter(center), h = Half;
-            return Math.Abs(c.x - boxCenter.x) <= h.x + halfExtents.x && Math.Abs(c.y - boxCenter.y) <= h.y + halfExtents.y && Math.Abs(c.z - boxCenter.z) <= h.z + halfExtents.z;
+            Vector3 c = WorldCenter(center), h = Half, d = c - boxCenter;
+            Vector3[] axes = { orientation * new Vector3(1f, 0f, 0f), orientation * Vector3.up, orientation * Vector3.forward };
+            float[] e = { halfExtents.x, halfExtents.y, halfExtents.z };
+            Vector3 reach = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 a = axes[i];
+                if (Math.Abs(Vector3.Dot(d, a)) > e[i] + Math.Abs(a.x) * h.x + Math.Abs(a.y) * h.y + Math.Abs(a.z) * h.z)
+                {
+                    return false;
+                }
+                reach = reach + new Vector3(Math.Abs(a.x), Math.Abs(a.y), Math.Abs(a.z)) * e[i];
+            }
+            return Math.Abs(d.x) <= h.x + reach.x && Math.Abs(d.y) <= h.y + reach.y && Math.Abs(d.z) <= h.z + reach.z;
         }
 
         // Slab test; a ray starting inside does not hit, as in Unity.
@@ -121,7 +135,12 @@ namespace UnityEngine
 
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
         {
-            return Colliders().FindAll(c => c.Overlaps(center, halfExtents)).ToArray();
+            return OverlapBox(center, halfExtents, Quaternion.identity);
+        }
+
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
+        {
+            return Colliders().FindAll(c => c.Overlaps(center, halfExtents, orientation)).ToArray();
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
