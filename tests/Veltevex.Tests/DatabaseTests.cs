@@ -30,6 +30,12 @@ public class DatabaseTests
             UserMap read = UserMapDao.GetAll().Single();
             Assert.Equal(3, read.MapId);
             Assert.Equal(7, read.WaveRecord);
+
+            // A removed row can be made again under the same key.
+            read.Remove();
+            reopened.UnitOfWork.Commit();
+            new UserMap() { MapId = 3, WaveRecord = 2 }.Create();
+            Assert.Equal(2, UserMapDao.GetAll().Single().WaveRecord);
             reopened.Disconnect();
         }
     }

@@ -477,31 +477,31 @@ namespace VELTEVEX.Managers
                 if (effectGameObject != null)
                 {
                     Despawn(effectGameObject);
+                    effectGameObject = null;
                     // Call back
                     if (callback != null)
                     {
                         callback.Invoke();
                     }
-                    effectGameObject = null;
                 }
             });
             // Orb icon animation
             sequence.Append(_orbIcon.transform.DOScale(Vector3.one * 1.05f, 0.2f));
             sequence.Append(_orbIcon.transform.DOScale(Vector3.one, 0.2f));
             sequence.SetUpdate(true).Play();
-            // Here the callback runs before effectGameObject is nulled, so a callback that kills
-            // this sequence re-enters the kill handler and fires the callback a second time.
+            // effectGameObject is nulled before the callback runs, so a callback that kills this
+            // sequence finds nothing left to despawn or call back here.
             sequence.OnKill(() =>
             {
                 if (effectGameObject != null)
                 {
                     Despawn(effectGameObject);
+                    effectGameObject = null;
                     // Call back
                     if (callback != null)
                     {
                         callback.Invoke();
                     }
-                    effectGameObject = null;
                     // Restore orb icon size
                     _orbIcon.transform.localScale = Vector3.one;
                 }

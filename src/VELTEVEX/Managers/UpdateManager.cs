@@ -236,11 +236,12 @@ namespace VELTEVEX.Managers
         {
             lock (_updateJobLock)
             {
-                // Runs under the lock, so a job that calls AddUpdateJob or ClearUpdateJob on this
-                // manager re-enters the lock on the same thread and changes the dictionary
-                // mid-enumeration, which throws.
-                foreach (var job in _updateJobDict.Values)
+                // Runs under the lock over a copy of the keys, so a job that calls AddUpdateJob or
+                // ClearUpdateJob on this manager (the lock re-enters on the same thread) does not
+                // break the enumeration; a job cleared during the pass does not run.
+                foreach (var key in new List<int>(_updateJobDict.Keys))
                 {
+                    var job = _updateJobDict[key];
                     if (job != null)
                     {
                         job();

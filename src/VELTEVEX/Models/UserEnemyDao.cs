@@ -57,6 +57,7 @@ namespace VELTEVEX.Models
         public static void Remove(this BUserEnemy userEnemy)
         {
             Map(userEnemy).Remove();
+            _dbObjectDictionary.Remove(userEnemy.EnemyId);
         }
     }
 }

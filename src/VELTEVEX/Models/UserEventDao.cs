@@ -58,6 +58,7 @@ namespace VELTEVEX.Models
         public static void Remove(this BUserEvent userEvent)
         {
             Map(userEvent).Remove();
+            _dbObjectDictionary.Remove(userEvent.EventId);
         }
     }
 }

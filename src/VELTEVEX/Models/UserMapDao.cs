@@ -60,6 +60,7 @@ namespace VELTEVEX.Models
         public static void Remove(this BUserMap userMap)
         {
             Map(userMap).Remove();
+            _dbObjectDictionary.Remove(userMap.MapId);
         }
     }
 }

@@ -89,6 +89,7 @@ namespace VELTEVEX.Models
         public static void Remove(this Business.UserTower userTower)
         {
             Map(userTower).Remove();
+            _dbObjectDictionary.Remove(userTower.TowerId);
         }
     }
 }

@@ -85,6 +85,7 @@ namespace VELTEVEX.Models
         public static void Remove(this Business.UserTutorial userTutorial)
         {
             Map(userTutorial).Remove();
+            _dbObjectDictionary.Remove(userTutorial.TutorialName);
         }
     }
 }

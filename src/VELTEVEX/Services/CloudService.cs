@@ -69,7 +69,10 @@ namespace VELTEVEX.Services
             var saveDate = System.DateTime.Now.ToString();
             iCloudService.Instance.AddDataToCloud(cloudData, (bool result) =>
             {
-                PlayerPrefs.SetString("last_cloud_save_date", saveDate);
+                if (result)
+                {
+                    PlayerPrefs.SetString("last_cloud_save_date", saveDate);
+                }
 
                 if (callback != null)
                 {

@@ -127,18 +127,21 @@ namespace VELTEVEX.Services
         }
         public void AddPurchaseSuccessAction(Action<string, string, string> purchaseSuccessAction)
         {
+            _iapManager.PurchaseSuccessCB -= _purchaseSuccessAction;
             _purchaseSuccessAction = purchaseSuccessAction;
             _iapManager.PurchaseSuccessCB += _purchaseSuccessAction;
         }
 
         public void AddPurchaseSuccessDetailAction(Action<Product> purchaseSuccessDetailAction)
         {
+            _iapManager.PurchaseSuccessDetailCB -= _purchaseSuccessDetailAction;
             _purchaseSuccessDetailAction = purchaseSuccessDetailAction;
             _iapManager.PurchaseSuccessDetailCB += _purchaseSuccessDetailAction;
         }
 
         public void AddPurchaseFailAction(Action<string, string> purchaseFailAction)
         {
+            _iapManager.PurchaseFailCB -= _purchaseFailAction;
             _purchaseFailAction = purchaseFailAction;
             _iapManager.PurchaseFailCB += _purchaseFailAction;
         }
