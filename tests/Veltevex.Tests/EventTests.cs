@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using Melsatra;
 using VELTEVEX.Business;
+using UnityEngine;
+using UnityEngine.UI;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 public class EventTests
@@ -75,6 +78,39 @@ public class EventTests
             Assert.False(events.EventOn);
             Assert.Equal(0, events.CanEarnStone());
             Assert.False(events.CanSpawnEnemy());
+        }
+    }
+
+    [Fact]
+    public void AnEventStartingWhileItsPanelIsOpenOffersNoSummonForAMaxedTower()
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        using (var game = new GameSession(NewFolderWithEvent(now + 600, now + 3600)))
+        {
+            IUserService userService = game.UserService;
+            ServerEventService events = SC.Resolve<ServerEventService>();
+            UserTower ultra = userService.GetUserTower(events.TowerId);
+            for (int i = 0; i < 100 && ultra.NextTowerGachaLevel != null; i++)
+            {
+                userService.GachaTowerPiece("Stone", 0, "Ultra", ultra.TowerId);
+            }
+            Assert.Null(ultra.NextTowerGachaLevel);
+            SpEventMainPanelView panel = game.Root.ViewManager.SpEventMainPanelView;
+            // The three stars stand for the scene's.
+            for (int i = 0; i < 3; i++)
+            {
+                panel.ImageStars.Add(new GameObject("Star").AddComponent<Image>());
+            }
+            panel.Show();
+            panel.Init();
+            Assert.False(panel.BtnSummon.gameObject.activeSelf);
+
+            File.WriteAllText(Path.Combine(game.Folder, "events.json"), "[{\"EventId\":1,\"StartBuyTime\":" + (now - 10) + ",\"EndTime\":" + (now + 3600) + "}]");
+            events.RefreshFromServer();
+            game.Run(0.5f);
+            Assert.True(panel.SpStartedContainer.gameObject.activeSelf);
+            Assert.False(panel.BtnSummon.gameObject.activeSelf);
+            Assert.True(panel.BtnOkay.gameObject.activeSelf);
         }
     }
 }

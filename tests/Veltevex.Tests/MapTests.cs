@@ -1,8 +1,15 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using Melsatra;
 using VELTEVEX.Business;
 using VELTEVEX.Managers;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
+using UnityEngine;
+using Melsatra.SocialPlatformService.FacebookService;
 using Xunit;
 
 /// <summary>
@@ -95,5 +102,47 @@ public class MapTests
                 Assert.Equal(new[] { 2f, 1f, 0.5f }, new[] { "SlotsDamageMultiplierGood", "SlotsDamageMultiplierSame", "SlotsDamageMultiplierBad" }.Select(userService.GetSlotDamageRatio));
             }
         }
+    }
+
+    [Fact]
+    public void ALeaderboardRowKeepsThePictureOfItsLatestPlayer()
+    {
+        // The players' pictures come from a picture server on this machine; the first answers late.
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        var pictures = new HttpListener();
+        pictures.Prefixes.Add(address);
+        pictures.Start();
+        Task[] answers = new Task[2];
+        for (int i = 0; i < answers.Length; i++)
+        {
+            answers[i] = pictures.GetContextAsync().ContinueWith(async request =>
+            {
+                HttpListenerContext context = request.Result;
+                await Task.Delay(context.Request.Url.AbsolutePath == "/late.png" ? 1000 : 0);
+                context.Response.Close(new byte[] { 1 }, false);
+            }).Unwrap();
+        }
+        using (var game = new GameSession())
+        {
+            // The row stands for one of the panel's pooled rows.
+            LeaderboardElementView row = Engine.AddToScene<LeaderboardElementView>("LeaderboardElement");
+            row.Init(new FBRankInfo() { Rank = 1, Name = "First", Score = 10, ProfileUrl = address + "late.png" });
+            row.Init(new FBRankInfo() { Rank = 2, Name = "Second", Score = 5, ProfileUrl = address + "now.png" });
+            for (int i = 0; i < 100 && row.ProfileImage.texture == null; i++)
+            {
+                Thread.Sleep(50);
+                game.Run(GameSession.Step);
+            }
+            Texture shown = row.ProfileImage.texture;
+            Assert.NotNull(shown);
+            Assert.True(Task.WaitAll(answers, 5000));
+            Thread.Sleep(200);
+            game.Run(0.5f);
+            Assert.Same(shown, row.ProfileImage.texture);
+        }
+        pictures.Stop();
     }
 }

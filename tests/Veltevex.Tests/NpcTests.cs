@@ -149,4 +149,26 @@ public class NpcTests
             Assert.Equal(0, us.UserBonusDamage);
         }
     }
+
+    [Fact]
+    public void TheNpcOverlayShownDuringABlackOutKeepsEachCallbackAndStaysUpToItsEnd()
+    {
+        using (var game = new GameSession())
+        {
+            TransitionOverlayView overlay = game.Root.ViewManager.TransitionOverlayView;
+            int blackOutDone = 0;
+            int npcDone = 0;
+            overlay.ShowBlackOutOverlay(() => blackOutDone++);
+            game.Run(0.5f);
+            overlay.ShowNPCAppearOverlay(true, () => npcDone++);
+            game.Run(1f);
+            Assert.Equal(1, blackOutDone);
+            Assert.Equal(0, npcDone);
+            Assert.True(overlay.TransitionOverlay.activeSelf);
+            game.Run(8f);
+            Assert.Equal(1, blackOutDone);
+            Assert.Equal(1, npcDone);
+            Assert.False(overlay.TransitionOverlay.activeSelf);
+        }
+    }
 }

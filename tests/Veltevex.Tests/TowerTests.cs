@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using VELTEVEX.Business;
+using UnityEngine;
+using UnityEngine.UI;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 /// <summary>
@@ -197,6 +200,18 @@ public class TowerTests
             GachaInfo duplicate = us.GachaTowerPiece("Coin", 0, Tower.Legendary, 6).Single();
             Assert.Equal("Coin", duplicate.RewardCurrencyType);
             Assert.Equal(coin + 50, us.UserData.UserCoin);
+            // Skipping its reveal shows the coins; the three stars stand for the scene's.
+            EarnTowerOverlayView overlay = game.Root.ViewManager.EarnTowerOverlayView;
+            for (int i = 0; i < 3; i++)
+            {
+                overlay.GachaLevelStarList.Add(new GameObject("Star").AddComponent<Image>());
+            }
+            overlay.Show();
+            overlay.Init(new List<GachaInfo> { duplicate });
+            game.Run(0.5f);
+            overlay.OnSkipAnimation();
+            Assert.Equal(1f, overlay.RewardCurrencyContainer.alpha);
+            Assert.Equal("+50", overlay.RewardCurrencyText.text);
 
             UserTower bundleTower = us.GetUserTower(21);
             us.GachaTowerPiece("Coin", 0, Tower.Legendary, 21);

@@ -1,7 +1,9 @@
 using System.Linq;
 using VELTEVEX.Business;
 using VELTEVEX.Models;
+using UnityEngine;
 using VELTEVEX.Services;
+using VELTEVEX.Views;
 using Xunit;
 
 /// <summary>
@@ -151,6 +153,26 @@ public class TutorialTests
                     Assert.All(userService.UserTutorialDict.Values, x => Assert.Equal(UserTutorial.Finished, x.ActionType));
                 }
             }
+        }
+    }
+
+    [Fact]
+    public void ABubbleStepMovesItsPopoverOverThePlayerAndLeavesTheOverlayInPlace()
+    {
+        using (var game = new GameSession())
+        {
+            // The step's overlay prefab, the UI camera and the player stand for the scene's.
+            GameObject uiCamera = new GameObject("UICamera");
+            uiCamera.tag = "UICamera";
+            uiCamera.AddComponent<Camera>();
+            TutorialView view = Engine.AddToScene<TutorialView>(Tutorial.Wave1Bubble);
+            game.Root.ViewManager.MapView.PlayerView = new GameObject("Player").AddComponent<PlayerView>();
+            game.Root.ViewManager.MapView.PlayerView.transform.position = new Vector3(3f, -2f, 0f);
+
+            view.ShowPlayerPopover();
+            Assert.Equal(Vector3.zero, view.transform.position);
+            Assert.Equal(3f, view.Popover.transform.position.x, 3);
+            Assert.Equal(-2f, view.Popover.transform.position.y, 3);
         }
     }
 }

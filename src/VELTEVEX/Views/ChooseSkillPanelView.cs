@@ -186,7 +186,10 @@ namespace VELTEVEX.Views
             seq.SetUpdate(true);
             seq.Play().OnComplete(() => {
                 // Close runs before the callback, so the callback sees the panel already closed.
+                // The backgrounds go back up the 10 units they sank, ready for the next round.
                 Close();
+                ImageFinishHimBg.rectTransform.localPosition += new Vector3(0, 10, 0);
+                ImageSlotBg.rectTransform.localPosition += new Vector3(0, 10, 0);
                 if(_cb != null)
                 {
                     _cb(pList.ToArray());

@@ -301,6 +301,7 @@ RotateBg.color = new Color(1, 1, 1, 0);
 if (_currentGachaInfo.RewardCurrencyAmount > 0)
 {
 RewardCurrencyContainer.transform.localPosition = new Vector3(0, -350, 0);
+RewardCurrencyContainer.alpha = 1;
 
 RewardCurrencyIcon.sprite = ViewManager.UIAtlas.GetSprite("icon_" +_currentGachaInfo.RewardCurrencyType.ToLower());
 RewardCurrencyText.text =

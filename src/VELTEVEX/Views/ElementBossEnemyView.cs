@@ -75,7 +75,8 @@ namespace VELTEVEX.Views
 
       if (this.Element == "Normal")
       {
-        EnemyAnimator.PlayAnimation(GetAnimationName("Idle"));
+        // Only reached from another element, so Idle waits for that element's End.
+        EnemyAnimator.AppendAnimation(GetAnimationName("Idle"));
       }
       else
       {

@@ -32,9 +32,9 @@ namespace VELTEVEX.Views
         private bool _inviteFlag = false;
         /// <summary>
         /// Kept across openings so the invite check with the service runs at most once every 300
-        /// seconds.
+        /// seconds; the first opening always checks.
         /// </summary>
-        private float _lastUpdateTime;
+        private float _lastUpdateTime = float.NegativeInfinity;
 
         private List<Tweener> _tweenerList;
 

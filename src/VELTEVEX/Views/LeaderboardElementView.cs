@@ -17,6 +17,9 @@ namespace VELTEVEX.Views
 
         public RawImage ProfileImage;
 
+        // The row's latest picture request; an answer to any other is dropped.
+        private HTTPRequest _profileRequest;
+
         /// <summary>
         /// Marks the player's own row with a distinct background, then starts an async download of
         /// the profile picture into ProfileImage.
@@ -42,13 +45,18 @@ namespace VELTEVEX.Views
                 ConnectTimeout = TimeSpan.FromSeconds(5),
                 Timeout = TimeSpan.FromSeconds(5)
             };
+            _profileRequest = request;
             request.Send();
         }
 
         private void LoadImageSuccess(HTTPRequest request, HTTPResponse response)
         {
             // Only a Finished request sets a texture; errors, aborts and timeouts leave the
-            // previous texture in place.
+            // previous texture in place, and so does the answer to an earlier Init.
+            if (request != _profileRequest)
+            {
+                return;
+            }
             switch (request.State)
             {
                 case HTTPRequestStates.Finished:
@@ -70,6 +78,7 @@ namespace VELTEVEX.Views
         public void Release()
         {
             ProfileImage.texture = null;
+            _profileRequest = null;
         }
     }
 }

@@ -616,6 +616,12 @@ namespace VELTEVEX.Views
                     {
                         Enemy enemy = UserService.GetEnemy(int.Parse(enemySequenceLineWords.Last()));
                         waveNode.EnemyWave = UserService.GetEnemyWave(enemy.EnemyType, UserData.CurrentMapId, UserData.CurrentWave, enemy.EnemyId);
+                        // An enemy with no wave row for this map and wave has nothing to spawn;
+                        // its entry is dropped.
+                        if (waveNode.EnemyWave == null)
+                        {
+                            continue;
+                        }
 
                         // A StandbyAttack hero is spawned once at HeroSpot, so its count is forced
                         // to 1 and a warning is logged.

@@ -244,9 +244,7 @@ namespace VELTEVEX.Views
                     }
                     else
                     {
-                        // For skills other than 19, the store amount comes from
-                        // NextPlayerSkillUpgrade, which is null at the top level.
-                        ViewManager.CurrencyStorePanelView.Init(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, UserPlayerSkill.NextPlayerSkillUpgrade.UpgradeCurrencyAmount);
+                        ViewManager.CurrencyStorePanelView.Init(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
                     }
                 }
             }

@@ -28,8 +28,9 @@ namespace VELTEVEX.Views
             MailTitleText.text = MailInfo.Title;
             MailMessageText.text = MailInfo.Message;
 
-            // Only the first reward sets the icon; with no rewards the icon keeps whatever state
-            // the prefab or an earlier mail left it in.
+            // Only the first reward sets the icon; with no rewards the icon is hidden, as for an
+            // unknown reward type.
+            MailCurrencyIcon.gameObject.SetActive(false);
             if(MailInfo.RewardList.Count > 0)
             {
                 var reward = MailInfo.RewardList[0];

@@ -116,10 +116,9 @@ namespace VELTEVEX.Views
 					_isEventStarted = true;
 					SpStartedContainer.gameObject.SetActive(_isEventStarted);
 					SpWaitingContainer.gameObject.SetActive(!_isEventStarted);
-					// Unlike Init, this does not check NextTowerGachaLevel, so a maxed tower can
-					// still show Summon once the event starts while the panel is open.
-					BtnSummon.gameObject.SetActive(_isEventStarted);
-					BtnOkay.gameObject.SetActive(!_isEventStarted);
+					// As in Init, a maxed tower (no next gacha level) is offered Okay, not Summon.
+					BtnSummon.gameObject.SetActive(_isEventStarted && _ut.NextTowerGachaLevel != null);
+					BtnOkay.gameObject.SetActive(!BtnSummon.gameObject.activeSelf);
 				}
 				_lastEventRemainTime = ServerEventService.GetEventRemainTime();
 				UpdateRemainTime();

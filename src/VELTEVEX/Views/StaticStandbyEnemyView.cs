@@ -153,15 +153,15 @@ namespace VELTEVEX.Views
 
         void FinishTowerDisappearCallback()
         {
+            // Both are cleared before invoking so a callback that starts a new cast is not wiped
+            // afterwards.
+            _stopActiveSkill = false;
             if (_finishCB != null)
             {
-                // Cleared before invoking so a callback that starts a new cast is not wiped
-                // afterwards.
                 var temp = _finishCB;
                 _finishCB = null;
                 temp();
             }
-            _stopActiveSkill = false;
         }
 
         public void SummonElementi()

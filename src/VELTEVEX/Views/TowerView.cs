@@ -99,7 +99,7 @@ namespace VELTEVEX.Views {
 				if (!Stunned && TowerAnimator.SkeletonAnimation != null) {
 					if (TowerAnimator.CurrentAnimation == "Stunned") {
 						TowerAnimator.StopAnimation();
-						if (UserTower.Tower.TowerType == "Buff") {
+						if (UserTower != null && UserTower.Tower.TowerType == "Buff") {
 							StartTowerBuff();
 						} else {
 							TowerAnimator.PlayAnimation("Idle", true);
@@ -368,8 +368,8 @@ namespace VELTEVEX.Views {
 				} else {
 					UserService.UpgradeTower(UserTower);
 					// The wave-2 upgrade tutorial step ends once the player can no longer afford
-					// the next level.
-					if (UserService.IsTutorialStarted("Wave2UpgradeButton") && !UserService.CanSpendCurrency(UserTower.NextTowerUpgrade.UpgradeCurrencyType, UserTower.NextTowerUpgrade.UpgradeCurrencyAmount)) {
+					// the next level, or there is no next coin level.
+					if (UserService.IsTutorialStarted("Wave2UpgradeButton") && (UserTower.NextTowerUpgrade == null || !UserService.CanSpendCurrency(UserTower.NextTowerUpgrade.UpgradeCurrencyType, UserTower.NextTowerUpgrade.UpgradeCurrencyAmount))) {
 						UserService.CheckFinishTutorial("Wave2UpgradeButton");
 						UserService.CheckStartTutorial("Wave2CloseEdit");
 					}

@@ -42,10 +42,12 @@ namespace VELTEVEX.Views {
         public CanvasGroup WhiteOverlay;
         
         /// <summary>
-        /// Only one pending callback is kept. A later Show call replaces it before the earlier
-        /// coroutine ends, so the earlier coroutine invokes the newer callback.
+        /// The callback of the latest Show call. Each transition's coroutine takes it as it starts,
+        /// so a later Show call does not change which callback an earlier transition invokes.
         /// </summary>
         private Action _transitionCallback;
+        // Counts the transitions started; only the latest one hides the overlay when it ends.
+        private int _transitionCount;
         private UserPlayerSkill _userPlayerSkill;
 
         public void Init() {
@@ -81,15 +83,19 @@ namespace VELTEVEX.Views {
         }
 
         private IEnumerator BlackOutAnimation() {
+            Action callback = _transitionCallback;
+            int transition = ++_transitionCount;
             yield return new WaitForSecondsRealtime(0.3f);
             
             // Fade out BG
             BlackOutOverlay.DOFade(0, 0.8f).SetUpdate(true);
             yield return new WaitForSecondsRealtime(0.8f);
-            HideTransitionOverlay();
+            if (transition == _transitionCount) {
+                HideTransitionOverlay();
+            }
             
-            if (_transitionCallback != null) {
-                _transitionCallback();
+            if (callback != null) {
+                callback();
             }
         }
 
@@ -137,6 +143,8 @@ namespace VELTEVEX.Views {
         /// Steps last 0.3 + 0.8 + 1.2 + 2.2 + 0.4, or about 4.9s, before the callback.
         /// </summary>
         private IEnumerator CompleteWaveAnimation() {
+            Action callback = _transitionCallback;
+            int transition = ++_transitionCount;
             CompleteWaveOverlay.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 50f);
             CompleteWaveOverlay.DOFade(1, 0.3f).SetUpdate(true);
             CompleteWaveOverlay.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0f, 80f), 0.3f).SetEase(Ease.OutQuad).SetUpdate(true);
@@ -164,10 +172,12 @@ namespace VELTEVEX.Views {
             CompleteWaveOverlay.transform.DOLocalMoveX(80f, 0.25f).SetEase(Ease.OutQuad).SetUpdate(true);
             yield return new WaitForSecondsRealtime(0.4f);
 
-            HideTransitionOverlay();
+            if (transition == _transitionCount) {
+                HideTransitionOverlay();
+            }
 
-            if (_transitionCallback != null) {
-                _transitionCallback();
+            if (callback != null) {
+                callback();
             }
         }
 
@@ -188,6 +198,8 @@ namespace VELTEVEX.Views {
         }
 
         private IEnumerator NPCAppearAnimation() {
+            Action callback = _transitionCallback;
+            int transition = ++_transitionCount;
             NPCAppearOverlay.alpha = 0f;
             // Wider screens (aspect above 0.7) use a lower start and end height: 75 to 105,
             // against 100 to 130 otherwise.
@@ -205,10 +217,12 @@ namespace VELTEVEX.Views {
             NPCAppearOverlay.transform.DOLocalMoveX(100, 0.25f).SetEase(Ease.OutQuad).SetUpdate(true);
             yield return new WaitForSecondsRealtime(0.4f);
 
-            HideTransitionOverlay();
+            if (transition == _transitionCount) {
+                HideTransitionOverlay();
+            }
 
-            if (_transitionCallback != null) {
-                _transitionCallback();
+            if (callback != null) {
+                callback();
             }
         }
 
@@ -223,6 +237,8 @@ namespace VELTEVEX.Views {
         }
 
         private IEnumerator HeroAttackAnimation() {
+            Action callback = _transitionCallback;
+            int transition = ++_transitionCount;
             // Play is paused for the whole sequence. The realtime waits and SetUpdate(true) tweens
             // still advance while it is paused.
             ViewManager.PauseGame();
@@ -252,13 +268,15 @@ namespace VELTEVEX.Views {
             rectTransform.DOAnchorPos(new Vector2(80f, rectTransform.anchoredPosition.y), 0.25f).SetEase(Ease.OutQuad).SetUpdate(true);
             yield return new WaitForSecondsRealtime(0.3f);
 
-            HideTransitionOverlay();
+            if (transition == _transitionCount) {
+                HideTransitionOverlay();
+            }
             // Resume goes through CheckResumeGame after the overlay hides and before the callback
             // runs.
             ViewManager.CheckResumeGame();
 
-            if (_transitionCallback != null) {
-                _transitionCallback();
+            if (callback != null) {
+                callback();
             }
         }
         
@@ -299,6 +317,8 @@ namespace VELTEVEX.Views {
         }
 
         private IEnumerator UnlockSkillButtonAnimation() {
+            Action callback = _transitionCallback;
+            int transition = ++_transitionCount;
             UnlockSkillButtonBackground.DOFade(0.6f, 0.2f).SetUpdate(true);
             UnlockSkillButtonWhiteBlock.DOFade(1f, 0.5f).SetUpdate(true);
             // The 0.6s wait covers the 0.5s white fade-in, so the icon swap happens while the
@@ -351,10 +371,12 @@ namespace VELTEVEX.Views {
             // The skill is marked unlocked only after the animation, just before the overlay hides
             // and the callback runs.
             _userPlayerSkill.IsUnlocked = true;
-            HideTransitionOverlay();
+            if (transition == _transitionCount) {
+                HideTransitionOverlay();
+            }
 
-            if (_transitionCallback != null) {
-                _transitionCallback();
+            if (callback != null) {
+                callback();
             }
         }
 

@@ -152,7 +152,7 @@ namespace VELTEVEX.Views  {
             // player on the other camera.
             Vector3 viewPos = ViewManager.MapView.MainCamera.WorldToViewportPoint(ViewManager.MapView.PlayerView.transform.position);
             Vector3 pos = UICamera.ViewportToWorldPoint(viewPos);
-            transform.position = pos;
+            Popover.transform.position = pos;
             StartCoroutine(PlayerPopoverAnimation());
         }
 
