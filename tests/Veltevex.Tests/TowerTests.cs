@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using VELTEVEX.Business;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using VELTEVEX.Services;
@@ -268,6 +269,24 @@ public class TowerTests
                 Assert.True(saved.GetUserEnemy(enemies[1].EnemyId).IsNew);
                 Assert.True(saved.GetUserEnemy(enemies[1].EnemyId).IsUnlocked);
             }
+        }
+    }
+
+    [Fact]
+    public void AStunnedTowerLeavingItsSlotIsClearedBackToIdle()
+    {
+        using (var game = new GameSession())
+        {
+            // The slot's view and the tower's skeleton stand for the scene's; the slot is empty.
+            TowerView view = Engine.AddToScene<TowerView>("TowerView");
+            view.TowerAnimator.gameObject.AddComponent<SkeletonAnimation>();
+            view.TowerAnimator.Init(1, "Stunned");
+            game.Run(0.1f);
+            Assert.Equal("Stunned", view.TowerAnimator.CurrentAnimation);
+
+            view.ClearDebuff();
+            game.Run(0.1f);
+            Assert.Equal("Idle", view.TowerAnimator.CurrentAnimation);
         }
     }
 }
