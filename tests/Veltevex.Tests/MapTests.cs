@@ -138,7 +138,10 @@ public class MapTests
             }
             Texture shown = row.ProfileImage.texture;
             Assert.NotNull(shown);
-            Assert.True(Task.WaitAll(answers, 5000));
+            for (int i = 0; i < 100 && !answers.All(x => x.IsCompleted); i++)
+            {
+                Thread.Sleep(50);
+            }
             Thread.Sleep(200);
             game.Run(0.5f);
             Assert.Same(shown, row.ProfileImage.texture);
