@@ -71,7 +71,7 @@ public class TowerSkillEffect : MonoBehaviour
         Renderer.sortingOrder = sortingOrder;
 
         // Applied and despawned within Seek; Update does nothing for this type.
-        if (UserTower.TowerSkill.AOEType == "SurroundCircle")
+        if (UserTower.TowerSkill.AOEType == AOEType.SurroundCircle)
         {
             _targetPosition = transform.position;
             TriggerAOESkillEffect();
@@ -81,7 +81,7 @@ public class TowerSkillEffect : MonoBehaviour
             }
             EffectManager.Despawn(gameObject);
         }
-        else if (UserTower.TowerSkill.AOEType == "ForwardLine" || UserTower.TowerSkill.AOEType == "ForwardSquare")
+        else if (UserTower.TowerSkill.AOEType == AOEType.ForwardLine || UserTower.TowerSkill.AOEType == AOEType.ForwardSquare)
 		{
 			_targetPosition = targetPosition;
             // The direction aims at the live enemy when there is one, otherwise at the given
@@ -130,7 +130,7 @@ public class TowerSkillEffect : MonoBehaviour
 	void Update()
 	{
         // Only the flying types move; the other types finished in Seek.
-        if (UserTower.TowerSkill.AOEType == "None" || UserTower.TowerSkill.AOEType == "Circle")
+        if (UserTower.TowerSkill.AOEType == AOEType.None || UserTower.TowerSkill.AOEType == AOEType.Circle)
         {
             if (_updateSortingOrderCountdown > 0)
             {
@@ -178,7 +178,7 @@ public class TowerSkillEffect : MonoBehaviour
                 break;
         }
 
-        if (UserTower.TowerSkill.AOEType == "None")
+        if (UserTower.TowerSkill.AOEType == AOEType.None)
         {
             if (_target != null && _target.CanTarget())
             {
@@ -213,8 +213,8 @@ public class TowerSkillEffect : MonoBehaviour
         Collider[] cols;
         switch (UserTower.TowerSkill.AOEType)
         {
-            case "Circle":
-            case "SurroundCircle":
+            case AOEType.Circle:
+            case AOEType.SurroundCircle:
                 cols = Physics.OverlapSphere(_targetPosition, UserTower.TowerSkill.ImpactRadius * 66.5f);
                 foreach (var col in cols)
                 {
@@ -227,7 +227,7 @@ public class TowerSkillEffect : MonoBehaviour
                     }
                 }
                 break;
-            case "ForwardLine":
+            case AOEType.ForwardLine:
                 // Hits every collider along the direction up to 1000 units, not just the first
                 // one.
                 var hits = Physics.RaycastAll(transform.position, _targetDir, 1000);
@@ -240,7 +240,7 @@ public class TowerSkillEffect : MonoBehaviour
                     }
                 }
                 break;
-            case "ForwardSquare":
+            case AOEType.ForwardSquare:
                 // The box centre is pushed forward by the impact radius, so the box starts at the
                 // tower. Half extents are 49.875 wide and radius*66.5 long, e.g. radius 2 covers a
                 // 266-unit strip; the box is turned so that its length lies along the aim.
