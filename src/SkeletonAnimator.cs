@@ -101,11 +101,11 @@ public abstract class SkeletonAnimator : MonoBehaviour
         if (this.Skeleton != null)
         {
             // Skin names are recorded so SetSkin can ignore names this skeleton does not define.
-            foreach (Skin skin1 in this.Skeleton.Data.Skins)
+            foreach (Skin skeletonSkin in this.Skeleton.Data.Skins)
             {
-                if (!this.SkinsName.Contains(skin1.Name))
+                if (!this.SkinsName.Contains(skeletonSkin.Name))
                 {
-                    this.SkinsName.Add(skin1.Name);
+                    this.SkinsName.Add(skeletonSkin.Name);
                 }
             }
 
@@ -113,11 +113,11 @@ public abstract class SkeletonAnimator : MonoBehaviour
         }
     }
 
-    public void SetColor(Color c)
+    public void SetColor(Color color)
     {
         if (this.Skeleton != null)
         {
-            this.Skeleton.SetColor(c);
+            this.Skeleton.SetColor(color);
         }
     }
 
