@@ -338,7 +338,7 @@ public abstract class SkeletonAnimator : MonoBehaviour
     public void StopAnimation()
     {
         // Empties track 0 at once, with no mix time.
-        this.AnimationState.SetEmptyAnimation(0, 0);
+        this.AnimationState.SetEmptyAnimation(DEFAULT_TRACK, 0);
     }
 
     public bool HaveAnimation(string animation)
