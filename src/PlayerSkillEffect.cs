@@ -62,7 +62,7 @@ public class PlayerSkillEffect : MonoBehaviour
         if (SkillGroundAnimator != null)
         {
             SkillGroundAnimator.Init(string.Empty, string.Empty);
-            ((SkeletonAnimator)SkillGroundAnimator).PlayAnimation("animation", false, null, null);
+            SkillGroundAnimator.PlayAnimation("animation", false, null, null);
         }
 
         return true;
