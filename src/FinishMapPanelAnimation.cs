@@ -29,32 +29,32 @@ public class FinishMapPanelAnimation : UIAnimation
         YourRewardText.color = new Color(YourRewardText.color.r, YourRewardText.color.g, YourRewardText.color.b, 0f);
 
         sequence.AppendInterval(Duration);
-        Sequence sequence1 = DOTween.Sequence();
-        sequence1.Insert(0f, TopBanner.DOFade(1f, 0.3f));
-        sequence1.Insert(0f, TopBanner.transform.DOLocalMoveY(-20f, 0.3f).From(true).SetEase(Ease.OutQuad));
-        sequence.Append(sequence1);
+        Sequence topBannerSequence = DOTween.Sequence();
+        topBannerSequence.Insert(0f, TopBanner.DOFade(1f, 0.3f));
+        topBannerSequence.Insert(0f, TopBanner.transform.DOLocalMoveY(-20f, 0.3f).From(true).SetEase(Ease.OutQuad));
+        sequence.Append(topBannerSequence);
         sequence.AppendInterval(0.5f);
-        Sequence sequence2 = DOTween.Sequence();
-        sequence2.Append(ImageRewardBg.DOFade(1f, 0.3f));
-        sequence2.Append(ImageBar.transform.DOScaleY(1f, 0.3f));
+        Sequence rewardSequence = DOTween.Sequence();
+        rewardSequence.Append(ImageRewardBg.DOFade(1f, 0.3f));
+        rewardSequence.Append(ImageBar.transform.DOScaleY(1f, 0.3f));
 
-        Sequence sequence3 = DOTween.Sequence();
-        sequence3.Insert(0f, YourRewardText.DOFade(1f, 0.3f));
-        sequence3.Insert(0f, YourRewardText.transform.DOLocalMoveY(28f, 0.3f).From(true).SetEase(Ease.OutQuad));
-        sequence2.Append(sequence3);
+        Sequence rewardTextSequence = DOTween.Sequence();
+        rewardTextSequence.Insert(0f, YourRewardText.DOFade(1f, 0.3f));
+        rewardTextSequence.Insert(0f, YourRewardText.transform.DOLocalMoveY(28f, 0.3f).From(true).SetEase(Ease.OutQuad));
+        rewardSequence.Append(rewardTextSequence);
 
-        Sequence sequence4 = DOTween.Sequence();
-        sequence4.Insert(0f, ImageIcon.DOFade(1f, 0.3f));
-        sequence4.Insert(0f, ImageIcon.transform.DOLocalMoveX(-30f, 0.3f).From(true).SetEase(Ease.OutQuad));
-        sequence2.Append(sequence4);
+        Sequence rewardIconSequence = DOTween.Sequence();
+        rewardIconSequence.Insert(0f, ImageIcon.DOFade(1f, 0.3f));
+        rewardIconSequence.Insert(0f, ImageIcon.transform.DOLocalMoveX(-30f, 0.3f).From(true).SetEase(Ease.OutQuad));
+        rewardSequence.Append(rewardIconSequence);
 
-        sequence.Append(sequence2);
+        sequence.Append(rewardSequence);
         sequence.AppendInterval(0.5f);
 
-        Sequence sequence5 = DOTween.Sequence();
-        sequence5.Insert(0f, BottomCanvasGroup.DOFade(1f, 0.3f));
-        sequence5.Insert(0f, BottomCanvasGroup.transform.DOLocalMoveY(-20f, 0.3f).From(true).SetEase(Ease.OutQuad));
-        sequence.Append(sequence5);
+        Sequence bottomSequence = DOTween.Sequence();
+        bottomSequence.Insert(0f, BottomCanvasGroup.DOFade(1f, 0.3f));
+        bottomSequence.Insert(0f, BottomCanvasGroup.transform.DOLocalMoveY(-20f, 0.3f).From(true).SetEase(Ease.OutQuad));
+        sequence.Append(bottomSequence);
 
         sequence.AppendInterval(0.5f);
         sequence.Play().SetUpdate(true).OnComplete(()=>
