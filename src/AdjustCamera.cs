@@ -20,8 +20,8 @@ public class AdjustCamera : MonoBehaviour
         camera.transform.position = new Vector3(0f, _originalHeight / -2f, -5f);
         camera.orthographicSize = _originalHeight / 2f;
         // Needs a GameObject named "EventSystem".
-        EventSystem es = GameObject.Find("EventSystem").GetComponent<EventSystem>();
+        EventSystem eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
         // Scales 20 px at width 640. For example, width 1080 gives 33.
-        es.pixelDragThreshold = (int)(20 * Screen.width / _originalWidth);
+        eventSystem.pixelDragThreshold = (int)(20 * Screen.width / _originalWidth);
     }
 }
