@@ -248,10 +248,10 @@ namespace VELTEVEX.Managers
 					// are reopened below instead.
 					FBLoginShotCut(() => 
 					{
-								if (UserService.UserData.ActionType != GameAction.WaveLose.ToString()
-								    && UserService.UserData.ActionType != GameAction.FinishMap.ToString()
-								    && UserService.UserData.ActionType != GameAction.TowerSetup.ToString()) {
-									UserService.UpdateGameAction(GameAction.WaveActive.ToString());
+								if (UserService.UserData.ActionType != GameAction.WaveLose
+								    && UserService.UserData.ActionType != GameAction.FinishMap
+								    && UserService.UserData.ActionType != GameAction.TowerSetup) {
+									UserService.UpdateGameAction(GameAction.WaveActive);
 								}
 					});
 
@@ -303,9 +303,9 @@ namespace VELTEVEX.Managers
 			
             // Restores the screen for the saved action. This runs after both branches, so it runs
             // after the intro as well.
-            if (UserService.UserData.ActionType == GameAction.WaveLose.ToString()) {
+            if (UserService.UserData.ActionType == GameAction.WaveLose) {
 				ShowLoseWavePanel();
-			} else if (UserService.UserData.ActionType == GameAction.TowerSetup.ToString()) {
+			} else if (UserService.UserData.ActionType == GameAction.TowerSetup) {
                 MapView.RestoreAllObstacleView(false);
 				MainMenuView.EnterTowerSetupMode();
             }
@@ -315,7 +315,7 @@ namespace VELTEVEX.Managers
 		{
 			Map curMap = UserService.GetMap(UserService.UserData.CurrentMapId);
             if (curMap != null) {
-                if (curMap.MapType == MapType.Element.ToString()) {
+                if (curMap.MapType == MapType.Element) {
                     LoseElementWavePanelView.Show();
                     LoseElementWavePanelView.Init();
                 } else {
@@ -329,7 +329,7 @@ namespace VELTEVEX.Managers
 		{
             Map m = UserService.GetMap(UserService.UserData.CurrentMapId);
 			if (m != null) {
-				if (m.MapType == MapType.Element.ToString()) {
+				if (m.MapType == MapType.Element) {
                     // A score is submitted only when it beats the stored best for that difficulty.
                     // The local best is updated and saved only when the submit succeeds, so a
                     // failed submit is retried next time. Hard maps use board 2 and other maps use
@@ -443,10 +443,10 @@ namespace VELTEVEX.Managers
 			}
 		}
 
-		public bool IsEditMode { get { return MainMenuView.CurrentMenuType == MainMenuType.Edit.ToString(); } }
-		public bool IsTowerSetupMode { get { return MainMenuView.CurrentMenuType == MainMenuType.TowerSetup.ToString(); } }
-		public bool IsNoneMode { get { return MainMenuView.CurrentMenuType == MainMenuType.None.ToString(); } }
-		public bool IsMenuMode { get { return MainMenuView.CurrentMenuType == MainMenuType.Menu.ToString(); } }
+		public bool IsEditMode { get { return MainMenuView.CurrentMenuType == MainMenuType.Edit; } }
+		public bool IsTowerSetupMode { get { return MainMenuView.CurrentMenuType == MainMenuType.TowerSetup; } }
+		public bool IsNoneMode { get { return MainMenuView.CurrentMenuType == MainMenuType.None; } }
+		public bool IsMenuMode { get { return MainMenuView.CurrentMenuType == MainMenuType.Menu; } }
 		
 		public void PauseGame()
 		{
@@ -465,7 +465,7 @@ namespace VELTEVEX.Managers
 		{
 			// Play resumes at GameSpeed only on the HUD menu with none of the listed overlay
 			// panels active. In every other case time stays frozen at 0.
-			Time.timeScale = (MainMenuView.CurrentMenuType == MainMenuType.HUD.ToString() &&
+			Time.timeScale = (MainMenuView.CurrentMenuType == MainMenuType.HUD &&
                               !ServerMailPanelView.isActiveAndEnabled &&
                               !SpEventMainPanelView.isActiveAndEnabled &&
                               !SpEventEndPanelView.isActiveAndEnabled &&
