@@ -262,16 +262,16 @@ namespace VELTEVEX.Managers
                     
                     WhatsNewPanelView.Show();
                     WhatsNewPanelView.Init(() => {
-                        UserEvent ue = UserService.GetCanSummonEventTower();                
-                        if (ue != null) {
+                        UserEvent userEvent = UserService.GetCanSummonEventTower();                
+                        if (userEvent != null) {
                             // A summonable event tower whose event has ended, or has been replaced
                             // by another tower, gets the end panel. Tower popovers are hidden
                             // while it is open and turned back on in its callback.
-                            if ( !ServerEventService.EventOn || ServerEventService.TowerId!=ue.Event.TowerId  )
+                            if ( !ServerEventService.EventOn || ServerEventService.TowerId!=userEvent.Event.TowerId  )
                             {
                                 Melsatra.SC.Resolve<PopoverManager>().TurnOnTowerPopoverParent(false);
                                 SpEventEndPanelView.Show();
-                                SpEventEndPanelView.Init(ue, () => {
+                                SpEventEndPanelView.Init(userEvent, () => {
                                     Melsatra.SC.Resolve<PopoverManager>().TurnOnTowerPopoverParent(true);
                                 });
                             }
@@ -327,20 +327,20 @@ namespace VELTEVEX.Managers
 
 		public void ShowFinishMapPanel()
 		{
-            Map m = UserService.GetMap(UserService.UserData.CurrentMapId);
-			if (m != null) {
-				if (m.MapType == MapType.Element) {
+            Map map = UserService.GetMap(UserService.UserData.CurrentMapId);
+			if (map != null) {
+				if (map.MapType == MapType.Element) {
                     // A score is submitted only when it beats the stored best for that difficulty.
                     // The local best is updated and saved only when the submit succeeds, so a
                     // failed submit is retried next time. Hard maps use board 2 and other maps use
                     // board 1.
-                    if ((m.MapLevel == "Hard" && UserService.UserData.ElementHardMaxDamage < UserService.UserData.TotalDamage)
-                        || (m.MapLevel == "Normal" && UserService.UserData.ElementNormalMaxDamage < UserService.UserData.TotalDamage)) {
+                    if ((map.MapLevel == "Hard" && UserService.UserData.ElementHardMaxDamage < UserService.UserData.TotalDamage)
+                        || (map.MapLevel == "Normal" && UserService.UserData.ElementNormalMaxDamage < UserService.UserData.TotalDamage)) {
                         {
-                            int elementMapType = m.MapLevel == "Hard" ? 2 : 1;
-                            FacebookService.SubmitScore(elementMapType, UserService.UserData.TotalDamage, (bool success) => {
+                            int leaderboardId = map.MapLevel == "Hard" ? 2 : 1;
+                            FacebookService.SubmitScore(leaderboardId, UserService.UserData.TotalDamage, (bool success) => {
                                 if (success) {
-                                    if (m.MapLevel == "Hard") {
+                                    if (map.MapLevel == "Hard") {
                                         UserService.UserData.ElementHardMaxDamage = UserService.UserData.TotalDamage;
                                     } else {
                                         UserService.UserData.ElementNormalMaxDamage = UserService.UserData.TotalDamage;
@@ -354,7 +354,7 @@ namespace VELTEVEX.Managers
                     {
                         // The rank reward is granted every time an element map finishes, whether
                         // or not the score was a new best.
-                        long rankReward = UserService.GetRankReward(m.MapLevel, UserService.UserData.TotalDamage);
+                        long rankReward = UserService.GetRankReward(map.MapLevel, UserService.UserData.TotalDamage);
                         if (rankReward > 0) {
                             UserService.EarnPowerStone(rankReward);
                         }
@@ -669,15 +669,15 @@ namespace VELTEVEX.Managers
 
 		public Sprite GetTowerRawSprite(UserTower userTower)
 		{
-			string name = "tower_" + userTower.Tower.TowerId.ToString();
+			string spriteName = "tower_" + userTower.Tower.TowerId.ToString();
 			// Sprites loaded from Resources are cached by name. A missing sprite is not cached, so
 			// it is looked up again on every call.
-			if (TowerSpriteDict.ContainsKey(name))
-				return TowerSpriteDict[name];
+			if (TowerSpriteDict.ContainsKey(spriteName))
+				return TowerSpriteDict[spriteName];
 			
-			var sprite = Resources.Load<Sprite>("Textures/Tower/" + name);
+			var sprite = Resources.Load<Sprite>("Textures/Tower/" + spriteName);
 			if (sprite != null) {
-				TowerSpriteDict[name] = sprite;
+				TowerSpriteDict[spriteName] = sprite;
 				return sprite;
 			}
 			
@@ -856,13 +856,13 @@ namespace VELTEVEX.Managers
                 return _stackDisplayPanel;
             }
         }
-        public void AddShowPanelToStack(Views.BasePanelView bpv)
+        public void AddShowPanelToStack(Views.BasePanelView panel)
         {
-            StackDisplayPanel.Add(bpv);                       
+            StackDisplayPanel.Add(panel);                       
         }
-        public void RemoveShowPanelInStack(Views.BasePanelView bpv)
+        public void RemoveShowPanelInStack(Views.BasePanelView panel)
         {
-            StackDisplayPanel.Remove(bpv);
+            StackDisplayPanel.Remove(panel);
         }
         public bool HavePanelPopup()
         {
