@@ -688,10 +688,9 @@ namespace VELTEVEX.Managers
 		{
 			foreach (var towerSprite in TowerSpriteDict) 
 			{
-				Sprite sprite = towerSprite.Value;
 				// Unloads each cached sprite before the cache is cleared. Any sprite still in use
 				// elsewhere loses its texture.
-				Resources.UnloadAsset(sprite);
+				Resources.UnloadAsset(towerSprite.Value);
 			}
 			TowerSpriteDict.Clear();
 		}
