@@ -198,9 +198,9 @@ namespace VELTEVEX.Managers
         }
 
         // Also return gameobject
-        public GameObject SpawnEffect(GameObject effectPrefab, Transform parernt, Vector3 offsetPosition, bool autoDespawn = true)
+        public GameObject SpawnEffect(GameObject effectPrefab, Transform parent, Vector3 offsetPosition, bool autoDespawn = true)
         {
-            GameObject effectGameObject = Spawn(effectPrefab, parernt.transform);
+            GameObject effectGameObject = Spawn(effectPrefab, parent.transform);
             effectGameObject.transform.localPosition = offsetPosition;
             effectGameObject.transform.localScale = Vector3.one;
             // Listen to animation finish event for despwan
@@ -225,10 +225,10 @@ namespace VELTEVEX.Managers
         /// Same as above by prefab name, always despawning: by animation end, else after 0.4
         /// seconds.
         /// </summary>
-        public void SpawnEffect(string effectPrefabName, Transform parernt, Vector3 offsetPosition)
+        public void SpawnEffect(string effectPrefabName, Transform parent, Vector3 offsetPosition)
         {
             // Effect
-            GameObject effectGameObject = Spawn(effectPrefabName, parernt.transform);
+            GameObject effectGameObject = Spawn(effectPrefabName, parent.transform);
             effectGameObject.transform.localPosition = offsetPosition;
             effectGameObject.transform.localScale = Vector3.one;            
             // Listen to animation finish event for despwan
