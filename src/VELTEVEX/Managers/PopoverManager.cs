@@ -92,20 +92,20 @@ namespace VELTEVEX.Managers
 
         public PlayerPopover SpawnPlayerPopover()
         {
-            var gameObject = Spawn(PlayerPopoverPrefab, _playerPopoverParent.transform);
-            return gameObject.GetComponent<PlayerPopover>();
+            var popoverGameObject = Spawn(PlayerPopoverPrefab, _playerPopoverParent.transform);
+            return popoverGameObject.GetComponent<PlayerPopover>();
         }
 
         public TowerPopover SpawnTowerPopover()
         {
-            var gameObject = Spawn(TowerPopoverPrefab, _towerPopoverParent.transform);
-            return gameObject.GetComponent<TowerPopover>();
+            var popoverGameObject = Spawn(TowerPopoverPrefab, _towerPopoverParent.transform);
+            return popoverGameObject.GetComponent<TowerPopover>();
         }
 
         public EnemyPopover SpawnEnemyPopover()
         {
-            var gameObject = Spawn(EnemyPopoverPrefab, _enemyPopoverParent.transform);
-            return gameObject.GetComponent<EnemyPopover>();
+            var popoverGameObject = Spawn(EnemyPopoverPrefab, _enemyPopoverParent.transform);
+            return popoverGameObject.GetComponent<EnemyPopover>();
         }
 
         public void SpawnTowerLevelUpEffect(Transform towerPopover)
