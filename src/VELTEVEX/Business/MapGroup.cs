@@ -6,9 +6,9 @@ namespace VELTEVEX.Business
     /// </summary>
     public class MapGroup
     {  
-        public MapGroup(int mgid, string mapType)
+        public MapGroup(int mapGroupId, string mapType)
         {
-            MapGroupId = mgid;
+            MapGroupId = mapGroupId;
             MapType = mapType;
         }
 
