@@ -141,9 +141,9 @@ namespace VELTEVEX.Managers
         /// Maps tower ids to the shot sound; any id not listed falls back to the orb shot. Ids in
         /// different cases may share a sound, e.g. 5 and 6 both give the smash.
         /// </summary>
-        public void PlayTowerAttackSound(UserTower UserTower)
+        public void PlayTowerAttackSound(UserTower userTower)
         {
-            switch (UserTower.TowerId)
+            switch (userTower.TowerId)
             {
                 case 13:
                 case 16:
@@ -185,9 +185,9 @@ namespace VELTEVEX.Managers
         /// Skill sounds use their own id table; a tower may sound different here than in
         /// PlayTowerAttackSound, e.g. 8 gives ice on attack but laser on skill.
         /// </summary>
-        public void PlayTowerSkillSound(UserTower UserTower)
+        public void PlayTowerSkillSound(UserTower userTower)
         {
-            switch (UserTower.TowerId)
+            switch (userTower.TowerId)
             {
                 case 8:
                 case 13:
