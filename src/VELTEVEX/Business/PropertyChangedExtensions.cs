@@ -10,7 +10,7 @@ namespace VELTEVEX.Business
     /// </summary>
     public static class PropertyChangedExtensions
     {
-        public static void RaisePropertyChanged(this INotifyPropertyChanged obj, string propertyName, PropertyChangedEventHandler propertyChanged)
+        public static void RaisePropertyChanged(this INotifyPropertyChanged sender, string propertyName, PropertyChangedEventHandler propertyChanged)
         {
             var e = new PropertyChangedEventArgs(propertyName);
             // Copying the delegate to a local first means a listener unsubscribing between the
@@ -19,7 +19,7 @@ namespace VELTEVEX.Business
 
             if (changed != null)
             {
-                changed(obj, e);
+                changed(sender, e);
             }
         }
 
