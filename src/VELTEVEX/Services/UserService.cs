@@ -416,7 +416,7 @@ namespace VELTEVEX.Services
 			if (previousVersion.Count == 3 && previousVersion[0] == 1 && previousVersion[1] <= 1) {
 				refundCoin = 0L;
 				refundGem = 0L;
-				var playerSkill = GetUserPlayerSkill(7);
+				var playerSkill = GetUserPlayerSkill(PlayerSkillId.GemChanceBuff);
 				if (playerSkill.Level > 0) {
 					// Sums the upgrade cost of levels 1 through the current level. Example: level
 					// 2 with costs of 100 coin and 50 gem refunds 100 coin and 50 gem. Levels with
@@ -437,7 +437,7 @@ namespace VELTEVEX.Services
 					playerSkill.Level = 0;
 					UserPlayerSkillDao.Save(playerSkill);
 				}
-				playerSkill = GetUserPlayerSkill(5);
+				playerSkill = GetUserPlayerSkill(PlayerSkillId.TowerSpeedBuff);
 				if (playerSkill.Level > 0) {
 					for (int i = 1; i <= playerSkill.Level; ++i) {
 						var playerSkillUpgrade = GetPlayerSkillUpgrade(playerSkill.PlayerSkillId, i);
@@ -455,7 +455,7 @@ namespace VELTEVEX.Services
 					playerSkill.Level = 0;
 					UserPlayerSkillDao.Save(playerSkill);
 				}
-				playerSkill = GetUserPlayerSkill(13);
+				playerSkill = GetUserPlayerSkill(PlayerSkillId.GemTowerSpeedBuff);
 				if (playerSkill.Level > 0) {
 					for (int i = 1; i <= playerSkill.Level; ++i) {
 						var playerSkillUpgrade = GetPlayerSkillUpgrade(playerSkill.PlayerSkillId, i);
@@ -1990,13 +1990,13 @@ namespace VELTEVEX.Services
 			UserPlayerSkillDao.Save(userPlayerSkill);
 			CheckFinishUpgradeSkillTutorial();
 
-			if (userPlayerSkill.PlayerSkillId == 18) {
+			if (userPlayerSkill.PlayerSkillId == PlayerSkillId.CoinObstacleLevelUp) {
 				RestoreObstacle();
 			}
 		}
 
 		public void UseUserPlayerSkillByCurrency(UserPlayerSkill userPlayerSkill) {
-			if (userPlayerSkill != null && userPlayerSkill.PlayerSkillId == 19) {
+			if (userPlayerSkill != null && userPlayerSkill.PlayerSkillId == PlayerSkillId.GemObstacleSummon) {
 				SpendCurrency(userPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)userPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
 				RestoreObstacle();
 			}
@@ -2061,11 +2061,11 @@ namespace VELTEVEX.Services
 				return;
 			}
 			switch (userPlayerSkill.PlayerSkillId) {
-			case 2:
-			case 3:
-			case 8:
-			case 9:
-			case 16:
+			case PlayerSkillId.AOEDamage:
+			case PlayerSkillId.AOEFreeze:
+			case PlayerSkillId.AOESlow:
+			case PlayerSkillId.AOEDefenceBreak:
+			case PlayerSkillId.AOEIgnoreDefence:
 				userPlayerSkill.ActionType = VELTEVEX.Business.UserPlayerSkill.Cooldown;
 				break;
 			}
@@ -2749,19 +2749,19 @@ namespace VELTEVEX.Services
 					multiplier += adjacentBuffTower.TowerSkill.AttackMultiplier * adjacentBuffTower.CurrentTowerUpgrade.Buff * GetTowerGachaLevelMultiplier(adjacentBuffTower);
 				}
 			}
-			UserPlayerSkill ifups = GetUserPlayerSkill(4);
+			UserPlayerSkill ifups = GetUserPlayerSkill(PlayerSkillId.TowerAttackBuff);
 			if(ifups != null && ifups.IsUnlocked && ifups.Level > 0)
 			{
 				multiplier += ifups.CurrentPlayerSkillUpgrade.Amount;
 			}
-			UserPlayerSkill ssups = GetUserPlayerSkill(12);
+			UserPlayerSkill ssups = GetUserPlayerSkill(PlayerSkillId.GemTowerAttackBuff);
 			if(ssups != null && ssups.IsUnlocked && ssups.Level > 0)
 			{
 				multiplier += ssups.CurrentPlayerSkillUpgrade.Amount;
 			}
 			if(element == TowerSkill.Fire)
 			{
-				UserPlayerSkill fups = GetUserPlayerSkill(20);
+				UserPlayerSkill fups = GetUserPlayerSkill(PlayerSkillId.FireDamageBuff);
 				if(fups != null && fups.IsUnlocked && fups.Level > 0)
 				{
 					multiplier += fups.CurrentPlayerSkillUpgrade.Amount;
@@ -2769,7 +2769,7 @@ namespace VELTEVEX.Services
 			}
 			else if(element == TowerSkill.Ice)
 			{
-				UserPlayerSkill iceups = GetUserPlayerSkill(22);
+				UserPlayerSkill iceups = GetUserPlayerSkill(PlayerSkillId.IceDamageBuff);
 				if(iceups != null && iceups.IsUnlocked && iceups.Level > 0)
 				{
 					multiplier += iceups.CurrentPlayerSkillUpgrade.Amount;
@@ -2777,7 +2777,7 @@ namespace VELTEVEX.Services
 			}
 			else if(element == TowerSkill.Lightning)
 			{
-				UserPlayerSkill lightningups = GetUserPlayerSkill(21);
+				UserPlayerSkill lightningups = GetUserPlayerSkill(PlayerSkillId.LightningDamageBuff);
 				if(lightningups != null && lightningups.IsUnlocked && lightningups.Level > 0)
 				{
 					multiplier += lightningups.CurrentPlayerSkillUpgrade.Amount;
@@ -2787,7 +2787,7 @@ namespace VELTEVEX.Services
 			//GachaLevelMultipler
 			multiplier += userTowerSlot.UserTower.CurrentTowerGachaLevel.NormalMultiplier - 1;
 
-			UserPlayerSkill dd = GetUserPlayerSkill(14);
+			UserPlayerSkill dd = GetUserPlayerSkill(PlayerSkillId.GemDoubleTowerAttack);
 			if(dd != null && dd.Level > 0)
 			{
 				return (long)(GetUserTowerBaseAttack(userTowerSlot.UserTower) * multiplier * 2.0f);
@@ -3534,7 +3534,7 @@ namespace VELTEVEX.Services
 		public void EnemyEarnCoin(EnemyWave enemyWave) {
 			float bonus = 1f + UserBonusEarnCoin;
 			int skillBonus = 1;
-			UserPlayerSkill userPlayerSkill = GetUserPlayerSkill(15);
+			UserPlayerSkill userPlayerSkill = GetUserPlayerSkill(PlayerSkillId.GemDoubleCoinDrop);
 			if (userPlayerSkill != null && userPlayerSkill.Level > 0) {
 				skillBonus = 2;
 			}
@@ -3557,7 +3557,7 @@ namespace VELTEVEX.Services
 			float rand = UnityEngine.Random.value;
 			if (rand <= enemyWave.GemDropChance) {
 				int skillBonus = 1;
-				UserPlayerSkill userPlayerSkill = GetUserPlayerSkill(17);
+				UserPlayerSkill userPlayerSkill = GetUserPlayerSkill(PlayerSkillId.GemDoubleGemDrop);
 				if (userPlayerSkill != null && userPlayerSkill.Level > 0) {
 					skillBonus = 2;
 				}
