@@ -216,21 +216,21 @@ namespace VELTEVEX.Services
 		/// Makes sure both buff rows exist and loads their amounts into the cached values.
 		/// </summary>
 		public void InitUserBonus() {
-			UserBonus ud = GetUserBonus("DamageBuff");
-			if (ud == null) {
-				ud = new UserBonus() { BonusType = "DamageBuff", Amount = 0, RemainWave = 0 };
-				UserBonusDao.Create(ud);
-				UserBonusList.Add(ud);
+			UserBonus damageBuff = GetUserBonus("DamageBuff");
+			if (damageBuff == null) {
+				damageBuff = new UserBonus() { BonusType = "DamageBuff", Amount = 0, RemainWave = 0 };
+				UserBonusDao.Create(damageBuff);
+				UserBonusList.Add(damageBuff);
 			}
-			UserBonusDamage = ud.Amount;
+			UserBonusDamage = damageBuff.Amount;
 
-			UserBonus ue = GetUserBonus("EarnCoinBuff");
-			if (ue == null) {
-				ue = new UserBonus() { BonusType = "EarnCoinBuff", Amount = 0, RemainWave = 0 };
-				UserBonusDao.Create(ue);
-				UserBonusList.Add(ue);
+			UserBonus earnCoinBuff = GetUserBonus("EarnCoinBuff");
+			if (earnCoinBuff == null) {
+				earnCoinBuff = new UserBonus() { BonusType = "EarnCoinBuff", Amount = 0, RemainWave = 0 };
+				UserBonusDao.Create(earnCoinBuff);
+				UserBonusList.Add(earnCoinBuff);
 			}
-			UserBonusEarnCoin = ue.Amount;
+			UserBonusEarnCoin = earnCoinBuff.Amount;
 		}
 		
 		/// <summary>
@@ -2749,15 +2749,15 @@ namespace VELTEVEX.Services
 					multiplier += adjacentBuffTower.TowerSkill.AttackMultiplier * adjacentBuffTower.CurrentTowerUpgrade.Buff * GetTowerGachaLevelMultiplier(adjacentBuffTower);
 				}
 			}
-			UserPlayerSkill ifups = GetUserPlayerSkill(PlayerSkillId.TowerAttackBuff);
-			if(ifups != null && ifups.IsUnlocked && ifups.Level > 0)
+			UserPlayerSkill towerAttackBuffSkill = GetUserPlayerSkill(PlayerSkillId.TowerAttackBuff);
+			if(towerAttackBuffSkill != null && towerAttackBuffSkill.IsUnlocked && towerAttackBuffSkill.Level > 0)
 			{
-				multiplier += ifups.CurrentPlayerSkillUpgrade.Amount;
+				multiplier += towerAttackBuffSkill.CurrentPlayerSkillUpgrade.Amount;
 			}
-			UserPlayerSkill ssups = GetUserPlayerSkill(PlayerSkillId.GemTowerAttackBuff);
-			if(ssups != null && ssups.IsUnlocked && ssups.Level > 0)
+			UserPlayerSkill gemTowerAttackBuffSkill = GetUserPlayerSkill(PlayerSkillId.GemTowerAttackBuff);
+			if(gemTowerAttackBuffSkill != null && gemTowerAttackBuffSkill.IsUnlocked && gemTowerAttackBuffSkill.Level > 0)
 			{
-				multiplier += ssups.CurrentPlayerSkillUpgrade.Amount;
+				multiplier += gemTowerAttackBuffSkill.CurrentPlayerSkillUpgrade.Amount;
 			}
 			if(element == TowerSkill.Fire)
 			{
@@ -2787,8 +2787,8 @@ namespace VELTEVEX.Services
 			//GachaLevelMultipler
 			multiplier += userTowerSlot.UserTower.CurrentTowerGachaLevel.NormalMultiplier - 1;
 
-			UserPlayerSkill dd = GetUserPlayerSkill(PlayerSkillId.GemDoubleTowerAttack);
-			if(dd != null && dd.Level > 0)
+			UserPlayerSkill doubleTowerAttackSkill = GetUserPlayerSkill(PlayerSkillId.GemDoubleTowerAttack);
+			if(doubleTowerAttackSkill != null && doubleTowerAttackSkill.Level > 0)
 			{
 				return (long)(GetUserTowerBaseAttack(userTowerSlot.UserTower) * multiplier * 2.0f);
 			}
