@@ -1761,7 +1761,7 @@ namespace VELTEVEX.Services
 				var filteredList =  BonusList.Where(x => x.BonusId != _lastBonusId && (!x.EventOnly || (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart())));
 				float totalWeight = filteredList.Sum(x => x.Weight);
 				float rand = UnityEngine.Random.value;
-				float value = rand * (float)totalWeight;
+				float value = rand * totalWeight;
 				// Weighted pick as in the tower roll. If the filtered list is empty, Bonus is left
 				// unset and the BonusType switch below throws.
 				foreach(Business.Bonus bonus in filteredList) {
@@ -1843,7 +1843,7 @@ namespace VELTEVEX.Services
 					var filterList = SalesmanOfferList.Where(x => !x.EventOnly || (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart()));
 					float totalWeight = filterList.Sum(x => x.Weight);
 					float rand = UnityEngine.Random.value;
-					float value = rand * (float)totalWeight;
+					float value = rand * totalWeight;
 					foreach(SalesmanOffer offer in filterList) {
 						if (value <= offer.Weight) {
 							UserSalesman.SalesmanOffer = offer;
@@ -2986,7 +2986,7 @@ namespace VELTEVEX.Services
 					// is over 2, leaving 2.5, which is at most 3, so the second tower is picked.
 					float totalWeight = towerList.Sum(x => x.GachaWeight);
 					float rand = UnityEngine.Random.value;
-					float value = rand * (float)totalWeight;
+					float value = rand * totalWeight;
 					
 					foreach(Tower tower in towerList) {
 						if (value <= tower.GachaWeight) {
