@@ -90,7 +90,7 @@ namespace VELTEVEX.Services
 		private List<UserTower> _unlockedUserTowerList;
 		private object _towerLock = new object();
 		private List<TowerGachaSequence> _TowerGachaSequenceList;
-		private Dictionary<string, int> _growthTypeMaxLevelDictinoary;
+		private Dictionary<string, int> _growthTypeMaxLevelDictionary;
 		private Dictionary<string, UserTutorial> _UserTutorialDict;
 		private object _tutorialLock = new object();
 		private bool _finishUpgradeSkillTutorial;
@@ -3079,12 +3079,12 @@ namespace VELTEVEX.Services
 			}
 		}
 
-		private Dictionary<string, int> GrowthTypeMaxLevelDictinoary {
+		private Dictionary<string, int> GrowthTypeMaxLevelDictionary {
 			get {
-				if (_growthTypeMaxLevelDictinoary == null) {
-					_growthTypeMaxLevelDictinoary = new Dictionary<string, int>();
+				if (_growthTypeMaxLevelDictionary == null) {
+					_growthTypeMaxLevelDictionary = new Dictionary<string, int>();
 				}
-				return _growthTypeMaxLevelDictinoary;
+				return _growthTypeMaxLevelDictionary;
 			}
 		}
 		
@@ -3093,10 +3093,10 @@ namespace VELTEVEX.Services
 		/// throws from Max.
 		/// </summary>
 		public int GetMaxLevelByGrowthType(string growType) {
-			if (!GrowthTypeMaxLevelDictinoary.ContainsKey(growType)) {
-				GrowthTypeMaxLevelDictinoary[growType] = TowerUpgradeList.Where(x => x.GrowthType == growType).Max(x => x.Level);
+			if (!GrowthTypeMaxLevelDictionary.ContainsKey(growType)) {
+				GrowthTypeMaxLevelDictionary[growType] = TowerUpgradeList.Where(x => x.GrowthType == growType).Max(x => x.Level);
 			}
-			return GrowthTypeMaxLevelDictinoary[growType];
+			return GrowthTypeMaxLevelDictionary[growType];
 		}
 		
 		/// <summary>
