@@ -56,9 +56,9 @@ namespace VELTEVEX.Services
             // starts another Init.
             if (this._initCB != null)
             {
-                var zCB = this._initCB;
+                var initCB = this._initCB;
                 this._initCB = null;
-                zCB(success);
+                initCB(success);
             }
 
         }
