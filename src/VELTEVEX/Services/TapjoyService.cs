@@ -8,7 +8,7 @@ namespace VELTEVEX.Services
     /// </summary>
     public class TapjoyService
     {
-        private string _temp = string.Empty;
+        private string _trackedEventName = string.Empty;
         public TapjoyService()
         {
 
@@ -40,9 +40,9 @@ namespace VELTEVEX.Services
         /// </summary>
         public void TrackEvent(string eventName, int value, int value2)
         {
-            _temp = eventName + value.ToString("D3");
-            _temp += "_" + value2.ToString("D3");
-            Tapjoy.TrackEvent(_temp, 0);
+            _trackedEventName = eventName + value.ToString("D3");
+            _trackedEventName += "_" + value2.ToString("D3");
+            Tapjoy.TrackEvent(_trackedEventName, 0);
         }
 
         public void TrackIAP(string sku, float amount, string transactionId, string campaignId)
@@ -54,8 +54,8 @@ namespace VELTEVEX.Services
         /// </summary>
         public void TrackTutorialEvent(string eventName, int id, string tutorialName)
         {
-            _temp = eventName + id.ToString("D2") + "_" + tutorialName;
-            Tapjoy.TrackEvent(_temp, 0);
+            _trackedEventName = eventName + id.ToString("D2") + "_" + tutorialName;
+            Tapjoy.TrackEvent(_trackedEventName, 0);
         }
 
         public void HandleConnectSuccess()
