@@ -227,16 +227,16 @@ namespace VELTEVEX.Services
         /// When the server start time differs from the stored one, this is treated as a new run of
         /// the event. The caught and stone counters are reset and saved.
         /// </summary>
-        public EventInfo(UserEvent e, ServerEventInfo se)
+        public EventInfo(UserEvent userEvent, ServerEventInfo serverEventInfo)
         {
-            this._event = e;
-            this._serverEventInfo = se;
-            if(e.LastStartTime != se.StartBuyTime)
+            this._event = userEvent;
+            this._serverEventInfo = serverEventInfo;
+            if(userEvent.LastStartTime != serverEventInfo.StartBuyTime)
             {
-                e.KnomesCaught = 0;
-                e.UltraStoneEarn = 0;
-                e.LastStartTime = se.StartBuyTime;
-                UserEventDao.Save(e);
+                userEvent.KnomesCaught = 0;
+                userEvent.UltraStoneEarn = 0;
+                userEvent.LastStartTime = serverEventInfo.StartBuyTime;
+                UserEventDao.Save(userEvent);
             }
         }
 
