@@ -10,12 +10,9 @@ namespace VELTEVEX.Models
     /// </summary>
     public static class TowerGachaSequenceDao
     {
-		/// <summary>
-		/// The parameter is named towerPiece but holds a gacha sequence row.
-		/// </summary>
-		static TowerGachaSequence Map(DB.TowerGachaSequence towerPiece) {
+		static TowerGachaSequence Map(DB.TowerGachaSequence towerGachaSequence) {
 			return new TowerGachaSequence {
-				TowerGachaSequenceId = towerPiece.TowerGachaSequenceId, Sequence = towerPiece.Sequence, TowerId = towerPiece.TowerId
+				TowerGachaSequenceId = towerGachaSequence.TowerGachaSequenceId, Sequence = towerGachaSequence.Sequence, TowerId = towerGachaSequence.TowerId
 			};
 		}
 
