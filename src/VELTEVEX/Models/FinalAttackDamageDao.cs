@@ -11,9 +11,9 @@ namespace VELTEVEX.Models
     /// </summary>
     public static class FinalAttackDamageDao
     {
-		static FinalAttackDamage Map(DB.FinalAttackDamage f) {
+		static FinalAttackDamage Map(DB.FinalAttackDamage finalAttackDamage) {
 			return new FinalAttackDamage {
-				Level = f.Level, IceSkillLevel = f.IceSkillLevel, Damage = f.Damage
+				Level = finalAttackDamage.Level, IceSkillLevel = finalAttackDamage.IceSkillLevel, Damage = finalAttackDamage.Damage
 			};
 		}
 

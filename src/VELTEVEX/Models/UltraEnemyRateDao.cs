@@ -11,15 +11,15 @@ namespace VELTEVEX.Models
     /// </summary>
     public static class UltraEnemyRateDao
     {
-        private static BUltraEnemyRate Map(UltraEnemyRate uer)
+        private static BUltraEnemyRate Map(UltraEnemyRate ultraEnemyRate)
         {
             return new BUltraEnemyRate() {
-                UltraEnemyRateId = uer.UltraEnemyRateId,
-                MapId = uer.MapId,
-                RateType = uer.RateType,
-                AppearChance = uer.AppearChance,
-                StoneDropMin = uer.StoneDropMin,
-                StoneDropMax = uer.StoneDropMax
+                UltraEnemyRateId = ultraEnemyRate.UltraEnemyRateId,
+                MapId = ultraEnemyRate.MapId,
+                RateType = ultraEnemyRate.RateType,
+                AppearChance = ultraEnemyRate.AppearChance,
+                StoneDropMin = ultraEnemyRate.StoneDropMin,
+                StoneDropMax = ultraEnemyRate.StoneDropMax
             };
         }
 

@@ -23,13 +23,13 @@ namespace VELTEVEX.Models
             return dbUserEvent;
         }
 
-        private static BUserEvent Map(UserEvent ue)
+        private static BUserEvent Map(UserEvent userEvent)
         {
             return new BUserEvent() {
-                EventId = ue.EventId,
-                KnomesCaught = ue.KnomesCaught,
-                UltraStoneEarn = ue.UltraStoneEarn,
-                LastStartTime = ue.LastStartTime
+                EventId = userEvent.EventId,
+                KnomesCaught = userEvent.KnomesCaught,
+                UltraStoneEarn = userEvent.UltraStoneEarn,
+                LastStartTime = userEvent.LastStartTime
             };
         }
 
