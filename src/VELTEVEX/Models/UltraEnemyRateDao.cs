@@ -25,10 +25,9 @@ namespace VELTEVEX.Models
 
         public static System.Collections.Generic.IEnumerable<BUltraEnemyRate> GetAll()
         {
-            var ier = IDataAccessObjectExtensionMethods.Connection.Table<UltraEnemyRate>();
             // ToList runs the query at once, but Select stays lazy, so a new business object is
             // built on each enumeration.
-            return ier.ToList().Select(Map);
+            return IDataAccessObjectExtensionMethods.Connection.Table<UltraEnemyRate>().ToList().Select(Map);
         }
     }
 }

@@ -76,8 +76,7 @@ namespace VELTEVEX.Models
             
             // Select is lazy, so the business objects are built only when the result is
             // enumerated, and again on each enumeration.
-            var results = userStatss.Select(Map);
-            return results;
+            return userStatss.Select(Map);
         }
 
         /// <summary>

@@ -48,8 +48,7 @@ namespace VELTEVEX.Models
             // Replaces the whole cache with the rows just loaded; ToDictionary throws if two rows
             // share an id.
             _dbObjectDictionary = userStoreProductBundles.ToDictionary(x => x.UserStoreProductBundleId);
-            var results = userStoreProductBundles.Select(Map);
-            return results;
+            return userStoreProductBundles.Select(Map);
         }
 
         /// <summary>

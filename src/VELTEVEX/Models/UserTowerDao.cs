@@ -54,8 +54,7 @@ namespace VELTEVEX.Models
             // throw.
             _dbObjectDictionary = userTowers.ToDictionary(x => x.TowerId);
             
-            var results = userTowers.Select(Map);
-            return results;
+            return userTowers.Select(Map);
         }
 
         /// <summary>

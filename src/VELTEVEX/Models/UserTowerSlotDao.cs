@@ -47,8 +47,7 @@ namespace VELTEVEX.Models
             // Rebuilds the cache from the loaded rows; ToDictionary throws on a repeated slot id.
             _dbObjectDictionary = userTowerSlots.ToDictionary(x => x.UserTowerSlotId);
             
-            var results = userTowerSlots.Select(Map);
-            return results;
+            return userTowerSlots.Select(Map);
         }
 
         /// <summary>

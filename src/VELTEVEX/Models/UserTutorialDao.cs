@@ -50,8 +50,7 @@ namespace VELTEVEX.Models
             // ToDictionary throw.
             _dbObjectDictionary = userTutorials.ToDictionary(x => x.TutorialName);
             
-            var results = userTutorials.Select(Map);
-            return results;
+            return userTutorials.Select(Map);
         }
 
         /// <summary>

@@ -50,8 +50,7 @@ namespace VELTEVEX.Models
             // Replaces the cache with the loaded rows; ToDictionary throws on a repeated wave id.
             _dbObjectDictionary = userWaves.ToDictionary(x => x.UserWaveId);
             
-            var results = userWaves.Select(Map);
-            return results;
+            return userWaves.Select(Map);
         }
 
         /// <summary>

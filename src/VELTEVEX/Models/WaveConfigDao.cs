@@ -32,8 +32,7 @@ namespace VELTEVEX.Models
             var waveConfigs = IDataAccessObjectExtensionMethods.Connection.Table<DB.WaveConfig>().ToList();
             // Select is lazy, so a new WaveConfig is built per element each time the result is
             // enumerated.
-            var results = waveConfigs.Select(Map);
-            return results;
+            return waveConfigs.Select(Map);
         }
     }
 }
