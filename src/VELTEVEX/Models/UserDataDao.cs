@@ -81,7 +81,6 @@ namespace VELTEVEX.Models
             // Caches only the first row; with an empty table it stays null and the next write
             // makes a new row.
             _dbObject = dbUserDatas.FirstOrDefault();
-            // For each extra row, Map copies only the cached first row when enumerated.
             return dbUserDatas.Select(Map);
         }
 
