@@ -196,15 +196,15 @@ namespace VELTEVEX.Views
         float damageSlotRatio = UserService.GetSlotDamageRatio("SlotsDamageMultiplierSame");
         string element = "Normal";
 
-        if (userPlayerSkill.PlayerSkillId == 3)
+        if (userPlayerSkill.PlayerSkillId == PlayerSkillId.AOEFreeze)
         {
           element = "Ice";
         }
-        else if (userPlayerSkill.PlayerSkillId == 2)
+        else if (userPlayerSkill.PlayerSkillId == PlayerSkillId.AOEDamage)
         {
           element = "Fire";
         }
-        else if (userPlayerSkill.PlayerSkillId == 16)
+        else if (userPlayerSkill.PlayerSkillId == PlayerSkillId.AOEIgnoreDefence)
         {
           element = "Lightning";
         }

@@ -395,32 +395,32 @@ namespace VELTEVEX.Views {
             }
             float playerSkillBuff = 0f;
             switch(userPlayerSkill.PlayerSkillId) {
-                case 2: // Fireball
-                    UserPlayerSkill fireballUserPlayerSkill = UserService.GetUserPlayerSkill(20);
+                case PlayerSkillId.AOEDamage: // Fireball
+                    UserPlayerSkill fireballUserPlayerSkill = UserService.GetUserPlayerSkill(PlayerSkillId.FireDamageBuff);
                     if (fireballUserPlayerSkill != null && fireballUserPlayerSkill.IsUnlocked && fireballUserPlayerSkill.Level > 0) {
                         playerSkillBuff = fireballUserPlayerSkill.CurrentPlayerSkillUpgrade.Amount;
                     }
                     TakeDamage(GetPlayerSkillDamage(userPlayerSkill, playerSkillBuff), false, false, false, "Fire");
                     break;
-                case 16: //Thunder
-                    UserPlayerSkill thunderUserPlayerSkill = UserService.GetUserPlayerSkill(21);
+                case PlayerSkillId.AOEIgnoreDefence: //Thunder
+                    UserPlayerSkill thunderUserPlayerSkill = UserService.GetUserPlayerSkill(PlayerSkillId.LightningDamageBuff);
                     if (thunderUserPlayerSkill != null && thunderUserPlayerSkill.IsUnlocked && thunderUserPlayerSkill.Level > 0) {
                         playerSkillBuff = thunderUserPlayerSkill.CurrentPlayerSkillUpgrade.Amount;
                     }
                     TakeDamage(GetPlayerSkillDamage(userPlayerSkill, playerSkillBuff), false, true, false, "Lightning");
                     break;
-                case 3:  //Freeze
-                    UserPlayerSkill freezeUserPlayerSkill = UserService.GetUserPlayerSkill(22);
+                case PlayerSkillId.AOEFreeze:  //Freeze
+                    UserPlayerSkill freezeUserPlayerSkill = UserService.GetUserPlayerSkill(PlayerSkillId.IceDamageBuff);
                     if (freezeUserPlayerSkill != null && freezeUserPlayerSkill.IsUnlocked && freezeUserPlayerSkill.Level > 0) {
                         playerSkillBuff = freezeUserPlayerSkill.CurrentPlayerSkillUpgrade.Amount;
                     }
                     AddFreezeBuff(userPlayerSkill.CurrentPlayerSkillUpgrade.Duration);
                     TakeDamage(GetPlayerSkillDamage(userPlayerSkill, playerSkillBuff), false, false, false, "Ice");
                     break;
-                case 8: // Slow
+                case PlayerSkillId.AOESlow: // Slow
                     AddToDebuffList("Speed", userPlayerSkill.CurrentPlayerSkillUpgrade.Duration, userPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
                     break;
-                case 9: // Weaken
+                case PlayerSkillId.AOEDefenceBreak: // Weaken
                     AddToDebuffList("Defence", userPlayerSkill.CurrentPlayerSkillUpgrade.Duration, userPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
                     break;
             }
