@@ -915,8 +915,7 @@ namespace VELTEVEX.Views {
                     // value of r up to 1 picks the first entry. If every weight is 0, r is 0 and
                     // the first entry is picked.
                     int sumWeightNum = SummonEnemyWaveList.Sum(x => x.SummonWeight);
-                    float randf = UnityEngine.Random.value;
-                    float r = randf * sumWeightNum;
+                    float r = UnityEngine.Random.value * sumWeightNum;
                     EnemyWave tempEnemyWave = null;
                     foreach (EnemyWave e in SummonEnemyWaveList) {
                         if (r <= e.SummonWeight) {
@@ -993,7 +992,7 @@ namespace VELTEVEX.Views {
                 // Sorting follows the local y plus the random offset converted back to tiles, so
                 // lower enemies draw in front. The buff, protect and damage-over-time layers sit
                 // at fixed steps around the body.
-                EnemyRenderer.sortingOrder = (int)(yBase - (int)((float)((transform.localPosition.y + _randomWaypointOffset.y / 66.5f + yOffset)) * sortingMultiplier));
+                EnemyRenderer.sortingOrder = yBase - (int)((transform.localPosition.y + _randomWaypointOffset.y / 66.5f + yOffset) * sortingMultiplier);
                 if(EnemyBuffRenderer != null) {
                     EnemyBuffRenderer.sortingOrder = EnemyRenderer.sortingOrder - 1;
                 }
