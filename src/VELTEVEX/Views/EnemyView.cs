@@ -534,16 +534,16 @@ namespace VELTEVEX.Views {
         }
 
         protected List<GameObject> _impactEffectList = new List<GameObject>();
-        public void AttachImpactEffect(GameObject impactEffect, Transform transform, GameObject impactEfffectBg = null) {
+        public void AttachImpactEffect(GameObject impactEffect, Transform transform, GameObject impactEffectBg = null) {
             if(!IsDead()) {
                 _impactEffectList.Add(EffectManager.SpawnEffect(impactEffect, transform, Vector3.zero, true));
-                if(impactEfffectBg != null) {
-                    _impactEffectList.Add(EffectManager.SpawnEffect(impactEfffectBg, transform, Vector3.zero, true));
+                if(impactEffectBg != null) {
+                    _impactEffectList.Add(EffectManager.SpawnEffect(impactEffectBg, transform, Vector3.zero, true));
                 }
             } else {
                 EffectManager.SpawnEffect(impactEffect, transform.position, -1);
-                if (impactEfffectBg != null) {
-                    EffectManager.SpawnEffect(impactEfffectBg, transform.position, -1);
+                if (impactEffectBg != null) {
+                    EffectManager.SpawnEffect(impactEffectBg, transform.position, -1);
                 }
             }
         }
@@ -916,17 +916,17 @@ namespace VELTEVEX.Views {
                     // the first entry is picked.
                     int sumWeightNum = SummonEnemyWaveList.Sum(x => x.SummonWeight);
                     float r = UnityEngine.Random.value * sumWeightNum;
-                    EnemyWave tempEnemyWave = null;
+                    EnemyWave summonEnemyWave = null;
                     foreach (EnemyWave e in SummonEnemyWaveList) {
                         if (r <= e.SummonWeight) {
-                            tempEnemyWave = e;
+                            summonEnemyWave = e;
                             break;
                         }
                         r -= e.SummonWeight;
                     }
-                    if (tempEnemyWave != null) {
+                    if (summonEnemyWave != null) {
                         if (ActiveEnemySkill.EnemySkillType == "Summon") {
-                            ViewManager.MapView.SummonEnemy(tempEnemyWave, transform.position, transform, _targetWaypoint, _goDown);
+                            ViewManager.MapView.SummonEnemy(summonEnemyWave, transform.position, transform, _targetWaypoint, _goDown);
                         }
                         else if (ActiveEnemySkill.EnemySkillType == "SummonForward") {
                             Vector3 direction = _targetWaypoint.position - this.transform.position;
@@ -936,7 +936,7 @@ namespace VELTEVEX.Views {
                             if ((summonPos - transform.position).magnitude > (_targetWaypoint.transform.position - transform.position).magnitude) {
                                 summonPos = _targetWaypoint.transform.position;
                             }
-                            ViewManager.MapView.SummonEnemy(tempEnemyWave, summonPos, transform, _targetWaypoint, _goDown);
+                            ViewManager.MapView.SummonEnemy(summonEnemyWave, summonPos, transform, _targetWaypoint, _goDown);
                         }
                     }
                     else {
