@@ -150,9 +150,9 @@ namespace VELTEVEX.Views {
 		}
 
 		public void OnCurrentMapIdChanged() {
-			UserMap mapMax = UserService.GetUserMap(1);
-			CurrentWaveButton.enabled = mapMax.CompleteCount > 0;
-			CurrentWaveButton.GetComponent<ButtonScale>().enabled = mapMax.CompleteCount > 0;
+			UserMap firstUserMap = UserService.GetUserMap(1);
+			CurrentWaveButton.enabled = firstUserMap.CompleteCount > 0;
+			CurrentWaveButton.GetComponent<ButtonScale>().enabled = firstUserMap.CompleteCount > 0;
 		}
 
 		public void OnActionTypeChanged() {
