@@ -51,12 +51,12 @@ namespace VELTEVEX.Views
                 glitter = Resources.Load("Views/UI/StoreProduct/Glitter101") as GameObject;
             }
 
-            GameObject go = Object.Instantiate<GameObject>(glitter);
+            GameObject glitterInstance = Object.Instantiate<GameObject>(glitter);
             // SetParent keeps world position by default, so the position and scale are reset right
             // after.
-            go.GetComponent<RectTransform>().SetParent(ProductIcon.transform);
-            go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            go.transform.localScale = Vector3.one;
+            glitterInstance.GetComponent<RectTransform>().SetParent(ProductIcon.transform);
+            glitterInstance.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            glitterInstance.transform.localScale = Vector3.one;
 
             // The flag badge follows the product's FlagType; the showBestvalue argument does not
             // affect it.
