@@ -279,7 +279,7 @@ else
 if (_currentUserTower.NextTowerGachaLevel == null)
 {
 // Max level has no next threshold, so text replaces the count and the bar is emptied.
-GachaLevelText.text = GachaLevelText.text = UserService.GetUIText("GachaMaxText");
+GachaLevelText.text = UserService.GetUIText("GachaMaxText");
 GachaLevelProgress.fillAmount = 0;
 }
 else
@@ -661,7 +661,7 @@ else
 {
 if (_currentUserTower.NextTowerGachaLevel == null)
 {
-GachaLevelText.text = GachaLevelText.text = UserService.GetUIText("GachaMaxText");
+GachaLevelText.text = UserService.GetUIText("GachaMaxText");
 GachaLevelProgress.fillAmount = 0;
 }
 else
