@@ -57,7 +57,7 @@ namespace VELTEVEX.Views
 
         public AchievementElementView CreateElementView(UserAchievement userAchievement)
         {
-            var go = (GameObject)Instantiate(AchievementElementPrefab);
+            var go = Instantiate(AchievementElementPrefab);
             go.transform.SetParent(AchievementElementGrid.transform);
             go.transform.localScale = Vector3.one;
             var achievementElementView = go.GetComponent<AchievementElementView>();

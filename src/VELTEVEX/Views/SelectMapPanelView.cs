@@ -70,15 +70,15 @@ namespace VELTEVEX.Views
             // the plain map prefab.
             if (mg.MapType == "Insane")
             {
-                o = GameObject.Instantiate(SelectInsaneMapElementPrefab) as GameObject;
+                o = GameObject.Instantiate(SelectInsaneMapElementPrefab);
             }
             else if (mg.MapType == "Element")
             {
-                o = GameObject.Instantiate(SelectElementMapElementPrefab) as GameObject;
+                o = GameObject.Instantiate(SelectElementMapElementPrefab);
             }
             else
             {
-                o = GameObject.Instantiate(SelectMapElementPrefab) as GameObject;
+                o = GameObject.Instantiate(SelectMapElementPrefab);
             }
             o.transform.SetParent(SelectMapElementGrid.transform);
             // Reparenting under a scaled canvas can change the local scale, so it is reset to one.

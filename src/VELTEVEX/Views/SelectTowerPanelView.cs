@@ -74,7 +74,7 @@ namespace VELTEVEX.Views
         }
         public SelectTowerElementView CreateElementView(UserTower userTower)
         {
-            GameObject o = GameObject.Instantiate(SelectTowerElementPrefab) as GameObject;
+            GameObject o = GameObject.Instantiate(SelectTowerElementPrefab);
             o.transform.SetParent(SelectTowerElementGrid.transform);
             o.transform.localScale = Vector3.one;
             var view = o.GetComponent<SelectTowerElementView>();

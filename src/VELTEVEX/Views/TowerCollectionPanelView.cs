@@ -97,7 +97,7 @@ public class TowerCollectionPanelView : BaseTogglePanelView {
 	}
 
 	public TowerCollectionElementView CreateElementView (UserTower userTower, Transform parent){
-		var go = GameObject.Instantiate (this.TowerCollectionElementPrefab) as GameObject;
+		var go = GameObject.Instantiate (this.TowerCollectionElementPrefab);
 		go.transform.SetParent (parent);
 		// Scale is reset after reparenting so the element is not left at a scale other than one
 		// inside the grid.
