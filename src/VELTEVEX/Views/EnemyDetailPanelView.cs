@@ -95,8 +95,7 @@ namespace VELTEVEX.Views
             {
                 ActiveSkillIcon.sprite = ViewManager.IconAtlas.GetSprite(UserEnemy.Enemy.EnemySkill.Icon);
                 ActiveSkillNameText.text = UserService.GetEnemyText("EnemySkillName", UserEnemy.Enemy.EnemyId);
-                string text = UserService.GetEnemyText("EnemySkillDescription", UserEnemy.Enemy.EnemyId);
-                ActiveSkillDescriptionText.text =  text;
+                ActiveSkillDescriptionText.text = UserService.GetEnemyText("EnemySkillDescription", UserEnemy.Enemy.EnemyId);
             }
 
             // Paging is hidden when at most one enemy is unlocked, since prev/next would land on

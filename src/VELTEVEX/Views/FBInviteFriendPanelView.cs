@@ -122,9 +122,7 @@ namespace VELTEVEX.Views
             // 进度是否未满
             _inviteFlag = currentCount < rewardCount;
 
-            string text = _inviteFlag ? UserService.GetUIText("InviteFriendsText") : UserService.GetUIText("ClaimRewardText");
-
-            TextInviteOrClaim.text = text;
+            TextInviteOrClaim.text = _inviteFlag ? UserService.GetUIText("InviteFriendsText") : UserService.GetUIText("ClaimRewardText");
         }
 
         public void OnBtnInviteOrClaimClick()

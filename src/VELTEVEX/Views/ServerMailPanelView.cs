@@ -104,8 +104,7 @@ namespace VELTEVEX.Views
 
             GameObject o = GameObject.Instantiate(ServerMailElementPrefab);
             o.transform.localScale = Vector3.one;
-            var view = o.GetComponent<ServerMailElementView>();
-            return view;
+            return o.GetComponent<ServerMailElementView>();
         }
 
         public void CollectMail(ServerMailElementView view)
