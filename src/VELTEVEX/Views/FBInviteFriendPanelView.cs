@@ -98,7 +98,7 @@ namespace VELTEVEX.Views
 
                 rewardCount = RewardGems;
                 str = str.Replace("[AMOUNT]", rewardCount.ToString());
-                str = str.Replace("[GIFT]", 10 + " " + UserService.GetUIText("GemsText"));
+                str = str.Replace("[GIFT]", RewardGems + " " + UserService.GetUIText("GemsText"));
 
                 // Progress inside the current gem tier: with 45 invites and 2 rewards claimed, 45
                 // - 20 - 10 = 15, clamped to 10.
