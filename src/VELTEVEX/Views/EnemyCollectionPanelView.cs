@@ -84,23 +84,23 @@ namespace VELTEVEX.Views
                 }
             }
 
-            int unlockedCount1 = CommonEnemyList.Count(x => x.UserEnemy.IsUnlocked);
-            int unlockedCount2 = HeroEnemyList.Count(x => x.UserEnemy.IsUnlocked);
-            int unlockedCount3 = SpecialEnemyList.Count(x => x.UserEnemy.IsUnlocked);
-            int unlockedCount4 = UltraEnemyList.Count(x => x.UserEnemy.IsUnlocked);
+            int commonUnlockedCount = CommonEnemyList.Count(x => x.UserEnemy.IsUnlocked);
+            int heroUnlockedCount = HeroEnemyList.Count(x => x.UserEnemy.IsUnlocked);
+            int specialUnlockedCount = SpecialEnemyList.Count(x => x.UserEnemy.IsUnlocked);
+            int ultraUnlockedCount = UltraEnemyList.Count(x => x.UserEnemy.IsUnlocked);
 
-            int totalCount1 = CommonEnemyList.Count;
-            int totalCount2 = HeroEnemyList.Count;
-            int totalCount3 = SpecialEnemyList.Count;
-            int totalCount4 = UltraEnemyList.Count;
+            int commonTotalCount = CommonEnemyList.Count;
+            int heroTotalCount = HeroEnemyList.Count;
+            int specialTotalCount = SpecialEnemyList.Count;
+            int ultraTotalCount = UltraEnemyList.Count;
 
             // The overall unlocked total counts only the first three groups; the fourth group
             // shows its own count but is left out here.
-            UnlockText.text = string.Format(UserService.GetUIText("UnlockedText"), unlockedCount1 + unlockedCount2 + unlockedCount3, totalCount1 + totalCount2 + totalCount3);
-            CommonUnlockText.text = string.Format("{0}/{1}", unlockedCount1, totalCount1);
-            HeroUnlockText.text = string.Format("{0}/{1}", unlockedCount2, totalCount2);
-            SpecialUnlockText.text = string.Format("{0}/{1}", unlockedCount3, totalCount3);
-            UltraUnlockText.text = string.Format("{0}/{1}", unlockedCount4, totalCount4);
+            UnlockText.text = string.Format(UserService.GetUIText("UnlockedText"), commonUnlockedCount + heroUnlockedCount + specialUnlockedCount, commonTotalCount + heroTotalCount + specialTotalCount);
+            CommonUnlockText.text = string.Format("{0}/{1}", commonUnlockedCount, commonTotalCount);
+            HeroUnlockText.text = string.Format("{0}/{1}", heroUnlockedCount, heroTotalCount);
+            SpecialUnlockText.text = string.Format("{0}/{1}", specialUnlockedCount, specialTotalCount);
+            UltraUnlockText.text = string.Format("{0}/{1}", ultraUnlockedCount, ultraTotalCount);
 
             // Scrolls the content back to the top on every open; relies on the first
             // VerticalLayoutGroup in the children being the scroll content.
@@ -115,10 +115,10 @@ namespace VELTEVEX.Views
         /// </summary>
         public EnemyCollectionElementView CreateElementView(UserEnemy userEnemy, Transform parent)
         {
-            GameObject obj = UnityEngine.Object.Instantiate(EnemyCollectionElementPrefab);
-            obj.transform.SetParent(parent);
-            obj.transform.localScale = Vector3.one;
-            var view = obj.GetComponent<EnemyCollectionElementView>();
+            GameObject go = UnityEngine.Object.Instantiate(EnemyCollectionElementPrefab);
+            go.transform.SetParent(parent);
+            go.transform.localScale = Vector3.one;
+            var view = go.GetComponent<EnemyCollectionElementView>();
             view.Init(userEnemy);
             return view;
         }
