@@ -31,8 +31,8 @@ namespace VELTEVEX.Views
             PlayerEffectContainer.gameObject.SetActive(false);
             EnemyEffectContainer.gameObject.SetActive(false);
 
-            int dir = 0;
-            int speed = 0;
+            int effectBgOffsetX = 0;
+            int targetOffsetX = 0;
             // Player slides in from the right (+20 background, +30 figure), Enemy from the left;
             // any other index leaves effectBg null and throws below.
             if (index == PlayIndex.Player)
@@ -40,22 +40,22 @@ namespace VELTEVEX.Views
                 effectBg = ImageEffectBg;
                 target = ImagePlayer;
                 container = PlayerEffectContainer;
-                dir = 20;
-                speed = 30;
+                effectBgOffsetX = 20;
+                targetOffsetX = 30;
             }
             else if (index == PlayIndex.Enemy)
             {
                 effectBg = ImageEnemyEffectBg;
                 target = ImageEnemy;
                 container = EnemyEffectContainer;
-                dir = -20;
-                speed = -30;
+                effectBgOffsetX = -20;
+                targetOffsetX = -30;
             }
 
             float orgEffectBgPosX = 0;
-            effectBg.rectTransform.localPosition = new Vector3(orgEffectBgPosX + dir, effectBg.rectTransform.localPosition.y, effectBg.rectTransform.localPosition.z);
+            effectBg.rectTransform.localPosition = new Vector3(orgEffectBgPosX + effectBgOffsetX, effectBg.rectTransform.localPosition.y, effectBg.rectTransform.localPosition.z);
             float orgTargetPosX = 0;
-            target.rectTransform.localPosition = new Vector3(orgTargetPosX + speed, target.rectTransform.localPosition.y, target.rectTransform.localPosition.z);
+            target.rectTransform.localPosition = new Vector3(orgTargetPosX + targetOffsetX, target.rectTransform.localPosition.y, target.rectTransform.localPosition.z);
 
             container.gameObject.SetActive(true);
 
@@ -71,7 +71,7 @@ namespace VELTEVEX.Views
             Sequence s3 = DOTween.Sequence();
             // Continues in the same direction: from 0 to -30 for the player, so the figure passes
             // through centre instead of bouncing back.
-            s3.Insert(0, target.rectTransform.DOLocalMoveX(orgTargetPosX - speed, 0.8f).SetEase(Ease.Linear));
+            s3.Insert(0, target.rectTransform.DOLocalMoveX(orgTargetPosX - targetOffsetX, 0.8f).SetEase(Ease.Linear));
             // Fade starts 0.3s into the 0.8s exit, so the banner is fully transparent exactly when
             // the move ends.
             s3.Insert(0.3f, container.DOFade(0, 0.5f));

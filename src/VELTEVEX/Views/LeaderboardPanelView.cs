@@ -97,14 +97,14 @@ namespace VELTEVEX.Views
         /// Title reads "&lt;boss name&gt; : &lt;map level&gt;". Any MapLevel other than "Normal" is
         /// treated as hard, both for the text and for rank level 2.
         /// </summary>
-        public void Init(Map m)
+        public void Init(Map map)
         {
             ViewManager.ShowLoadingText(true);
 
-            string mapLevelText = m.MapLevel == "Normal" ? "NormalMapText" : "HardMapText";
-            TitleText.text = String.Format("{0} : {1}", UserService.GetEnemyText("Name", m.BossEnemyId), UserService.GetUIText(mapLevelText));
+            string mapLevelText = map.MapLevel == "Normal" ? "NormalMapText" : "HardMapText";
+            TitleText.text = String.Format("{0} : {1}", UserService.GetEnemyText("Name", map.BossEnemyId), UserService.GetUIText(mapLevelText));
 
-            int level = m.MapLevel == "Normal" ? 1 : 2;
+            int level = map.MapLevel == "Normal" ? 1 : 2;
             // On failure the lists stay as they were, so the panel keeps whatever it showed last,
             // or nothing on first open.
             FacebookService.GetRank(level, delegate(bool success, List<FacebookService.FBRankInfo> topList, List<FacebookService.FBRankInfo> userList, int currentRank)
@@ -154,12 +154,12 @@ namespace VELTEVEX.Views
             {
                 for (int i = 0; i < list.Count; i++)
                 {
-                    LeaderboardElementView go = GetLeaderboardElementView();
+                    LeaderboardElementView element = GetLeaderboardElementView();
                     // Highlights every row whose Rank equals the player's rank, so tied ranks are
                     // all highlighted.
-                    go.Init(list[i], _currentRank == list[i].Rank);
-                    go.transform.SetParent(Grid.transform, false);
-                    ElementList.Add(go);
+                    element.Init(list[i], _currentRank == list[i].Rank);
+                    element.transform.SetParent(Grid.transform, false);
+                    ElementList.Add(element);
                 }
             }
         }

@@ -54,8 +54,8 @@ namespace VELTEVEX.Views
                 newIndex++;
             }
 
-            RectTransform worldMapRectT = GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
-            worldMapRectT.anchoredPosition = new Vector2(worldMapRectT.anchoredPosition.x, 0);
+            RectTransform content = GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
+            content.anchoredPosition = new Vector2(content.anchoredPosition.x, 0);
 
             RefreshLanguage();
 
@@ -74,10 +74,10 @@ namespace VELTEVEX.Views
         }
         public SelectTowerElementView CreateElementView(UserTower userTower)
         {
-            GameObject o = GameObject.Instantiate(SelectTowerElementPrefab);
-            o.transform.SetParent(SelectTowerElementGrid.transform);
-            o.transform.localScale = Vector3.one;
-            var view = o.GetComponent<SelectTowerElementView>();
+            GameObject go = GameObject.Instantiate(SelectTowerElementPrefab);
+            go.transform.SetParent(SelectTowerElementGrid.transform);
+            go.transform.localScale = Vector3.one;
+            var view = go.GetComponent<SelectTowerElementView>();
             view.Init(userTower, TargetUserTowerSlot.UserTower);
             return view;
         }

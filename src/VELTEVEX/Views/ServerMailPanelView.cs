@@ -69,8 +69,8 @@ namespace VELTEVEX.Views
                 , false
             );
 
-            RectTransform worldMapRectT = GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
-            worldMapRectT.anchoredPosition = new Vector2(worldMapRectT.anchoredPosition.x, 0);
+            RectTransform content = GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
+            content.anchoredPosition = new Vector2(content.anchoredPosition.x, 0);
 
             RefreshLanguage();
         }  
@@ -96,15 +96,15 @@ namespace VELTEVEX.Views
         {
             if (CacheQueue.Count > 0)
             {
-                ServerMailElementView obj = CacheQueue.Dequeue();
+                ServerMailElementView view = CacheQueue.Dequeue();
                 // Detached here; the caller reparents the element into the grid.
-                obj.transform.SetParent(null);
-                return obj;
+                view.transform.SetParent(null);
+                return view;
             }
 
-            GameObject o = GameObject.Instantiate(ServerMailElementPrefab);
-            o.transform.localScale = Vector3.one;
-            return o.GetComponent<ServerMailElementView>();
+            GameObject go = GameObject.Instantiate(ServerMailElementPrefab);
+            go.transform.localScale = Vector3.one;
+            return go.GetComponent<ServerMailElementView>();
         }
 
         public void CollectMail(ServerMailElementView view)

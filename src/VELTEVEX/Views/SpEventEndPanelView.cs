@@ -52,16 +52,16 @@ namespace VELTEVEX.Views
             }
         }
         UserTower _ut;
-        public void Init(UserEvent ue, System.Action cb = null)
+        public void Init(UserEvent userEvent, System.Action cb = null)
         {
             _cb = cb;
 
-            _ut = UserService.GetUserTower(ue.Event.TowerId);
+            _ut = UserService.GetUserTower(userEvent.Event.TowerId);
 
-            CaughtText.text = ue.KnomesCaught.ToString();
-            UltraStonesEarnedText.text = ue.UltraStoneEarn.ToString();
+            CaughtText.text = userEvent.KnomesCaught.ToString();
+            UltraStonesEarnedText.text = userEvent.UltraStoneEarn.ToString();
 
-            ImageEnemy.sprite = ViewManager.GetEnemySprite(ue.Event.EnemyId);
+            ImageEnemy.sprite = ViewManager.GetEnemySprite(userEvent.Event.EnemyId);
             ImageEnemy.SetNativeSize();
             Common.AdjustSpriteImage(ImageEnemy);
             // Both tower images share one sprite, and only the container matching ownership is
@@ -161,9 +161,9 @@ namespace VELTEVEX.Views
         }
         public void OnBtnSummonNowClick()
         {
-            var goldInfoList = UserService.GachaTowerPiece(
+            var gachaInfoList = UserService.GachaTowerPiece(
                 CurrencyType.Stone, _ut.NextTowerGachaLevel.PieceCount, ShopType.Ultra, _ut.TowerId);
-            ViewManager.ShowGachaAnimation(goldInfoList, () =>
+            ViewManager.ShowGachaAnimation(gachaInfoList, () =>
             {
                 // The view switches to owned only if the unknown view was showing. An owned tower
                 // stays owned after a summon.
