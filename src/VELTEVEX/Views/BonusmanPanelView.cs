@@ -74,13 +74,13 @@ namespace VELTEVEX.Views
                     CurrencyContainer.SetActive(true);
                     BuffContainer.SetActive(false);
 
-                    var ue = UserService.GetUserEvent(UserBonusman.Bonus.EventId);
+                    var userEvent = UserService.GetUserEvent(UserBonusman.Bonus.EventId);
                     // Stone bonuses show the tower's ultra stone; when the player lacks that tower
                     // the icon and amount keep their previous values.
-                    var ut = UserService.GetUserTower(ue.Event.TowerId);
-                    if(ut != null)
+                    var userTower = UserService.GetUserTower(userEvent.Event.TowerId);
+                    if(userTower != null)
                     {
-                        CurrencyIcon.sprite = ViewManager.UIAtlas.GetSprite(ut.Tower.UltraStoneSpriteName);
+                        CurrencyIcon.sprite = ViewManager.UIAtlas.GetSprite(userTower.Tower.UltraStoneSpriteName);
                         CurrencyAmountText.text = "x" + Converters.ShortenNumberText(UserBonusman.Amount);
                     }
                     break;

@@ -33,10 +33,10 @@ namespace VELTEVEX.Views
             TitleText.text = String.Format(UserService.GetUIText("WaveText"), UserService.UserData.CurrentWave);
             // Config value is a fraction shown as a percentage; 0.25 gives "25".
             TryAgainBonusText.text = String.Format(UserService.GetUIText("LoseWavePanelText3"), (UserService.GetGeneralConfig("RetryBonusAmount") * 100).ToString());
-            UserMap m=UserService.GetUserMap(UserService.UserData.CurrentMapId);
+            UserMap userMap=UserService.GetUserMap(UserService.UserData.CurrentMapId);
             // Runs before any record update shown here, so it compares against the previous best;
             // equalling the record shows nothing.
-            NewRecordText.gameObject.SetActive(UserService.UserData.CurrentWave > m.WaveRecord);
+            NewRecordText.gameObject.SetActive(UserService.UserData.CurrentWave > userMap.WaveRecord);
             RefreshLanguage();
         }
 

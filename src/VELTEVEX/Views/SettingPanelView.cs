@@ -427,17 +427,17 @@ namespace VELTEVEX.Views
         {
             SoundManager.PlayButtonGeneral();
             UserService.MarkUsedCheat();
-            foreach (UserTower ut in UserService.UserTowerDict.Values)
+            foreach (UserTower userTower in UserService.UserTowerDict.Values)
             {
-                ut.GachaLevel = 1;
-                UserTowerDao.Save(ut);
-                UserService.UpdateTowerGachaLevelInfo(ut, ut.GachaLevel);
+                userTower.GachaLevel = 1;
+                UserTowerDao.Save(userTower);
+                UserService.UpdateTowerGachaLevelInfo(userTower, userTower.GachaLevel);
             }
-            foreach (UserEnemy ue in UserService.UserEnemyDict.Values)
+            foreach (UserEnemy userEnemy in UserService.UserEnemyDict.Values)
             {
-                ue.IsUnlocked = true;
-                ue.IsNew = false;
-                UserEnemyDao.Save(ue);
+                userEnemy.IsUnlocked = true;
+                userEnemy.IsNew = false;
+                UserEnemyDao.Save(userEnemy);
             }
         }
 
@@ -487,16 +487,16 @@ namespace VELTEVEX.Views
         {
             SoundManager.PlayButtonGeneral();
             UserService.MarkUsedCheat();
-            foreach (UserTower ut in UserService.UserTowerDict.Values)
+            foreach (UserTower userTower in UserService.UserTowerDict.Values)
             {
                 // Gacha level stops at 9. The info update gets the new level before the field
                 // changes, and PieceCount is cleared for the new level.
-                if (ut.GachaLevel < 9)
+                if (userTower.GachaLevel < 9)
                 {
-                    UserService.UpdateTowerGachaLevelInfo(ut, ut.GachaLevel + 1);
-                    ut.GachaLevel += 1;
-                    ut.PieceCount = 0;
-                    UserTowerDao.Save(ut);
+                    UserService.UpdateTowerGachaLevelInfo(userTower, userTower.GachaLevel + 1);
+                    userTower.GachaLevel += 1;
+                    userTower.PieceCount = 0;
+                    UserTowerDao.Save(userTower);
                 }
             }
         }
@@ -541,10 +541,10 @@ namespace VELTEVEX.Views
             UserService.UserData.UserOrb = 0;
             UserDataDao.Save(UserService.UserData);
 
-            foreach (UserAchievement ua in UserService.UserAchievementList)
+            foreach (UserAchievement userAchievement in UserService.UserAchievementList)
             {
-                ua.Amount = 0;
-                UserAchievementDao.Save(ua);
+                userAchievement.Amount = 0;
+                UserAchievementDao.Save(userAchievement);
             }
         }
 

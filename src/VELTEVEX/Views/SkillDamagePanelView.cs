@@ -36,10 +36,10 @@ namespace VELTEVEX.Views
         /// skillIdList is copied into the queue. An empty list finishes right after the intro. cb
         /// runs before the panel closes.
         /// </summary>
-        public void Init(MapView mv, ElementBossEnemyView elementBossEnemeyView, int[] skillIdList, System.Action cb = null)
+        public void Init(MapView mapView, ElementBossEnemyView elementBossEnemeyView, int[] skillIdList, System.Action cb = null)
         {
             _finishCB = cb;
-            _mapView = mv;
+            _mapView = mapView;
             _elementBossEnemeyView = elementBossEnemeyView;
             // Switches the boss into its end-skill state for the whole run.
             _elementBossEnemeyView.SetTriggeringEndSkill(true);
@@ -99,11 +99,11 @@ namespace VELTEVEX.Views
             else
             {
                 int skillId = SkillIdQueue.Dequeue();
-                UserPlayerSkill ups = UserService.GetUserPlayerSkill(skillId);
+                UserPlayerSkill userPlayerSkill = UserService.GetUserPlayerSkill(skillId);
                 PlayerSkillEffect playerSkillEffect = EffectManager.SpawnPlayerSkill("PlayerSkill" + skillId, _elementBossEnemeyView.transform.position);
                 // Recursion happens only through the effect callback, so skills never overlap. If
                 // an effect never calls back, the chain stops.
-                playerSkillEffect.TriggerEffect(_mapView, ups, _elementBossEnemeyView.transform.position, () => { 
+                playerSkillEffect.TriggerEffect(_mapView, userPlayerSkill, _elementBossEnemeyView.transform.position, () => { 
                     Sequence s = DOTween.Sequence();
                     s.AppendInterval(1f);
                     s.Play().OnComplete(()=>{

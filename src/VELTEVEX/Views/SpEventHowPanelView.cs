@@ -57,7 +57,7 @@ namespace VELTEVEX.Views
             this._cb = cb;
 
             // Tower and enemy come from the current server event, not from a saved user event.
-            var ut = UserService.GetUserTower(ServerEventService.TowerId);
+            var userTower = UserService.GetUserTower(ServerEventService.TowerId);
 
             // Loops from an earlier Init are killed before new ones are added.
             StopAllAnimation();
@@ -66,14 +66,14 @@ namespace VELTEVEX.Views
 
             Common.AdjustSpriteImage(ImageKnomes);
 
-            ImageUltraStone1.sprite = ImageUltraStone2.sprite = ViewManager.UIAtlas.GetSprite(ut.Tower.UltraStoneSpriteName);
-            ImageUltraStoneGlow.color = ut.Tower.UltraGlowColor;
+            ImageUltraStone1.sprite = ImageUltraStone2.sprite = ViewManager.UIAtlas.GetSprite(userTower.Tower.UltraStoneSpriteName);
+            ImageUltraStoneGlow.color = userTower.Tower.UltraGlowColor;
 
-            ImageTower.sprite = ViewManager.GetTowerSprite(ut);
+            ImageTower.sprite = ViewManager.GetTowerSprite(userTower);
 
             Common.AdjustSpriteImage(ImageTower);
 
-            if (ut.IsOwned)
+            if (userTower.IsOwned)
             {
                 ImageUnknown.gameObject.SetActive(false);
                 ImageTower.color = Color.white;
@@ -97,9 +97,9 @@ namespace VELTEVEX.Views
 
 
 
-            UltraStoneValueText.text = string.Format(UserService.GetUIText("UltraStoneValueText"), ut.UltraCurrency);
+            UltraStoneValueText.text = string.Format(UserService.GetUIText("UltraStoneValueText"), userTower.UltraCurrency);
 
-            ResultTipText.text = string.Format(UserService.GetUIText("ResultTipText"), UserService.GetTowerText("Name", ut.TowerId));
+            ResultTipText.text = string.Format(UserService.GetUIText("ResultTipText"), UserService.GetTowerText("Name", userTower.TowerId));
 
             // Rotations are reset because incremental loops would otherwise keep adding to the
             // previous angle.
