@@ -156,18 +156,18 @@ namespace VELTEVEX.Views
 
         private void LeaveAnimation()
         {
-            List<int> pList = new List<int>();
+            List<int> playerSkillIds = new List<int>();
 
-            foreach (var sSlot in SlotList)
+            foreach (var slot in SlotList)
             {
                 // Slots with an id of 0 or less are left out, so the callback can receive fewer
                 // than three ids.
-                if (sSlot.PlayerSkillId > 0)
+                if (slot.PlayerSkillId > 0)
                 {
-                    pList.Add(sSlot.PlayerSkillId);
+                    playerSkillIds.Add(slot.PlayerSkillId);
                 }
 
-                Debug.Log("slot:" + sSlot.PlayerSkillId);
+                Debug.Log("slot:" + slot.PlayerSkillId);
             }
 
             Sequence seq = DOTween.Sequence();
@@ -192,7 +192,7 @@ namespace VELTEVEX.Views
                 ImageSlotBg.rectTransform.localPosition += new Vector3(0, 10, 0);
                 if(_cb != null)
                 {
-                    _cb(pList.ToArray());
+                    _cb(playerSkillIds.ToArray());
                 }
             });
         }

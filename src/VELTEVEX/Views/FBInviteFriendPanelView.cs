@@ -65,7 +65,7 @@ namespace VELTEVEX.Views
 
         private void UpdateUI()
         {
-            string str = UserService.GetUIText("InviteRewardMessageText");
+            string message = UserService.GetUIText("InviteRewardMessageText");
             _inviteFlag = false;
 
             GemsContainer.SetActive(false);
@@ -80,8 +80,8 @@ namespace VELTEVEX.Views
 
                 // First milestone needs 20 invites and is capped there for the progress bar.
                 rewardCount = 20;
-                str = str.Replace("[AMOUNT]", rewardCount.ToString());
-                str = str.Replace("[GIFT]", UserService.GetTowerText("Name", RewardTowerId));
+                message = message.Replace("[AMOUNT]", rewardCount.ToString());
+                message = message.Replace("[GIFT]", UserService.GetTowerText("Name", RewardTowerId));
 
                 if (FacebookService.AcceptedInviteCount >= rewardCount)
                 {
@@ -97,8 +97,8 @@ namespace VELTEVEX.Views
                 GemsContainer.SetActive(true);
 
                 rewardCount = RewardGems;
-                str = str.Replace("[AMOUNT]", rewardCount.ToString());
-                str = str.Replace("[GIFT]", RewardGems + " " + UserService.GetUIText("GemsText"));
+                message = message.Replace("[AMOUNT]", rewardCount.ToString());
+                message = message.Replace("[GIFT]", RewardGems + " " + UserService.GetUIText("GemsText"));
 
                 // Progress inside the current gem tier: with 45 invites and 2 rewards claimed, 45
                 // - 20 - 10 = 15, clamped to 10.
@@ -114,7 +114,7 @@ namespace VELTEVEX.Views
             }
             TextInvitedCount.text = $"{currentCount}/{rewardCount}"; ;
 
-            TextInviteMessage.text = str;
+            TextInviteMessage.text = message;
 
             // rewardCount is always 20 or 10, so the division never divides by zero.
             ImageInviteBar.fillAmount = (float)currentCount / rewardCount;

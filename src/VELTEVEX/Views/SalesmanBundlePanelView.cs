@@ -82,11 +82,11 @@ namespace VELTEVEX.Views
                 // PurchaseCost is inserted into the localized "USDText" format.
                 BuyAmountText.text = string.Format(UserService.GetUIText("USDText"), _sp.PurchaseCost);
 
-                var spb = UserService.GetStoreProductBundle(_sp.StoreProductId);
-                if (spb != null)
+                var storeProductBundle = UserService.GetStoreProductBundle(_sp.StoreProductId);
+                if (storeProductBundle != null)
                 {
-                    CoinAmountText.text = $"{spb.CoinAmount} {UserService.GetUIText("CoinsText")}";
-                    GemAmountText.text = $"{spb.GemAmount} {UserService.GetUIText("GemsText")}";
+                    CoinAmountText.text = $"{storeProductBundle.CoinAmount} {UserService.GetUIText("CoinsText")}";
+                    GemAmountText.text = $"{storeProductBundle.GemAmount} {UserService.GetUIText("GemsText")}";
                 }
 
                 DialogText.text = UserService.GetOtherText("StoreProductDescription", _sp.StoreProductId);

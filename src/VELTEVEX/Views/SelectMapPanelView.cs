@@ -63,28 +63,28 @@ namespace VELTEVEX.Views
             RefreshLanguage();
         }
 
-        public SelectMapElementView CreateElementView(MapGroup mg)
+        public SelectMapElementView CreateElementView(MapGroup mapGroup)
         {
-            GameObject o = null;
+            GameObject go = null;
             // MapType picks the prefab; any value other than "Insane" or "Element" falls back to
             // the plain map prefab.
-            if (mg.MapType == "Insane")
+            if (mapGroup.MapType == "Insane")
             {
-                o = GameObject.Instantiate(SelectInsaneMapElementPrefab);
+                go = GameObject.Instantiate(SelectInsaneMapElementPrefab);
             }
-            else if (mg.MapType == "Element")
+            else if (mapGroup.MapType == "Element")
             {
-                o = GameObject.Instantiate(SelectElementMapElementPrefab);
+                go = GameObject.Instantiate(SelectElementMapElementPrefab);
             }
             else
             {
-                o = GameObject.Instantiate(SelectMapElementPrefab);
+                go = GameObject.Instantiate(SelectMapElementPrefab);
             }
-            o.transform.SetParent(SelectMapElementGrid.transform);
+            go.transform.SetParent(SelectMapElementGrid.transform);
             // Reparenting under a scaled canvas can change the local scale, so it is reset to one.
-            o.transform.localScale = Vector3.one;
-            var view = o.GetComponent<SelectMapElementView>();
-            view.Init(UserService.GetUserMap(mg.NormalMapId), UserService.GetUserMap(mg.HardMapId));
+            go.transform.localScale = Vector3.one;
+            var view = go.GetComponent<SelectMapElementView>();
+            view.Init(UserService.GetUserMap(mapGroup.NormalMapId), UserService.GetUserMap(mapGroup.HardMapId));
             return view;
         }
 
