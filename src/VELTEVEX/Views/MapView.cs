@@ -227,7 +227,7 @@ namespace VELTEVEX.Views
                                     else StaticStandbyEnemyView.SummonElementi();
                                 }
                             }
-                            else if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble.ToString()))
+                            else if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble))
                             {
                                 initialWaypoint = WaypointDict["Entrance_1"];
                             }
@@ -330,7 +330,7 @@ namespace VELTEVEX.Views
                         goDown = false;
                         if (slot == 9)
                         {
-                            UserService.CheckStartTutorial(Tutorial.Wave2ExclamationBubble.ToString());
+                            UserService.CheckStartTutorial(Tutorial.Wave2ExclamationBubble);
                         }
                         return WaypointDict["Waypoint_" + (slot + 4)];
                     }
@@ -479,12 +479,12 @@ namespace VELTEVEX.Views
         {
             while (true)
             {
-                if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble.ToString()))
+                if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble))
                 {
                     yield return new WaitForSecondsRealtime(1f);
                     continue;
                 }
-                if (UserData != null && UserData.ActionType == GameActionType.WaveActive.ToString())
+                if (UserData != null && UserData.ActionType == GameActionType.WaveActive)
                 {
                     bool isHostileNearBy = false;
                     // The box half-extents are (3, 2.5, 0) * 66.5, which gives 199.5 by 166.25
@@ -655,7 +655,7 @@ namespace VELTEVEX.Views
                 }
             }
 
-            if (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart() && UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble.ToString()))
+            if (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart() && UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble))
             {
                 if (ServerEventService.CanSpawnEnemy() || UserService.CheatForceKnomes)
                 {
@@ -754,7 +754,7 @@ namespace VELTEVEX.Views
             if (_remainEnemyCount == 0)
             {
                 var map = UserService.GetMap(UserData.CurrentMapId);
-                if (map != null && map.MapType == MapType.Element.ToString())
+                if (map != null && map.MapType == MapType.Element)
                 {
                     if (StaticStandbyEnemyView != null && UserService.UserData.CurrentWave < 3)
                     {
@@ -851,7 +851,7 @@ namespace VELTEVEX.Views
                 _playerPanic = false;
                 ViewManager.TowerListView.TowerClearTargetAndDebuff();
                 var map = UserService.GetMap(UserData.CurrentMapId);
-                if (map != null && map.MapType == MapType.Element.ToString())
+                if (map != null && map.MapType == MapType.Element)
                 {
                     LoopPlayerAnimation("Idle");
                     UserService.CompleteWave();
@@ -1015,7 +1015,7 @@ namespace VELTEVEX.Views
                     transform.DOShakePosition(0.4f, new Vector3(5, 5, 0), 10, 90, false, true).SetUpdate(true);
                     SoundManager.Play("sfx_fireball_impact");
                     // While the tutorial is unfinished, the fireball kills every living enemy.
-                    if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble.ToString()))
+                    if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble))
                     {
                         foreach (EnemyView enemyView in EnemyViewList)
                         {
@@ -1074,7 +1074,7 @@ namespace VELTEVEX.Views
                     {
                         // A skill cast needs an active wave, no cast already in progress, and the
                         // skill in its Idle state.
-                        if (UserService.UserData.ActionType != GameActionType.WaveActive.ToString()) return;
+                        if (UserService.UserData.ActionType != GameActionType.WaveActive) return;
                         if (GetPlayerAnimationName() == "SkillCast") return;
                         if (UserData.SelectedPlayerSkill.ActionType != "Idle") return;
                         if (UserData.SelectedPlayerSkill.PlayerSkillId == 2 || UserData.SelectedPlayerSkill.PlayerSkillId == 3 || UserData.SelectedPlayerSkill.PlayerSkillId == 16)
@@ -1102,7 +1102,7 @@ namespace VELTEVEX.Views
                     }
                     else if (hit.collider.gameObject.tag == "Tower")
                     {
-                        if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble.ToString())) return;
+                        if (!UserService.IsTutorialFinished(Tutorial.Wave3LikeBubble)) return;
                         TowerView towerView = hit.collider.gameObject.GetComponent<TowerView>();
                         if (towerView.UserTower != null)
                         {
@@ -1126,13 +1126,13 @@ namespace VELTEVEX.Views
                     {
                         TowerView towerView = hit.collider.gameObject.GetComponent<TowerView>();
                         // tutorial
-                        if (UserService.IsTutorialStarted(Tutorial.Wave1SelectTowerSlot.ToString()))
+                        if (UserService.IsTutorialStarted(Tutorial.Wave1SelectTowerSlot))
                         {
                             // During the tower slot tutorials, only the slot being taught can be
                             // opened.
                             if (towerView.UserTowerSlot.Slot != 5) return;
                         }
-                        if (UserService.IsTutorialStarted(Tutorial.Wave3SelectTowerSlot.ToString()))
+                        if (UserService.IsTutorialStarted(Tutorial.Wave3SelectTowerSlot))
                         {
                             if (towerView.UserTowerSlot.Slot != 2) return;
                         }
@@ -1233,7 +1233,7 @@ namespace VELTEVEX.Views
         #region dev
         public void CheatSpawnEnemy(int enemyId)
         {
-            if (UserService.UserData.ActionType != GameActionType.WaveActive.ToString())
+            if (UserService.UserData.ActionType != GameActionType.WaveActive)
             {
                 Debug.LogWarning("use after wave is started");
                 return;

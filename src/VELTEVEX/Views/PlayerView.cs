@@ -19,7 +19,7 @@ namespace VELTEVEX.Views
             PlayerAnimator.InitWithAnimation("Idle");
             // Until that tutorial step is finished, the intro plays the chest throw before idling;
             // its chest_throw event starts the chest on the map.
-            if (UserService.IsTutorialFinished(TutorialStepTypes.Wave3LikeBubble.ToString()) == false)
+            if (UserService.IsTutorialFinished(TutorialStepTypes.Wave3LikeBubble) == false)
             {
                 PlayerAnimator.StopAnimation();
                 PlayerAnimator.PlayAnimation("ChestTransitionIn");
@@ -68,7 +68,7 @@ namespace VELTEVEX.Views
                 case "chest_throw":
                     ViewManager.MapView.PlayTreasureChestAnimation("TransitionIn");
                     SoundManager.Play("sfx_place_treasure_box");
-                    UserService.CheckStartTutorial(TutorialStepTypes.Wave1Bubble.ToString());
+                    UserService.CheckStartTutorial(TutorialStepTypes.Wave1Bubble);
                     break;
             }
         }
