@@ -147,7 +147,7 @@ namespace VELTEVEX.Views
 
         public PlayerSkillButtonView CreatePlayerSkillButtonView(UserPlayerSkill userPlayerSkill)
         {
-            var itemObject = GameObject.Instantiate(SkillButtonPrefab) as GameObject;
+            var itemObject = GameObject.Instantiate(SkillButtonPrefab);
             itemObject.transform.SetParent(SkillButtonGird.transform);
             // Reset the scale after reparenting, since SetParent keeps world scale by default and
             // the prefab could otherwise come out scaled by the grid's transform.

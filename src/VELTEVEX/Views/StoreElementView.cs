@@ -49,7 +49,7 @@ namespace VELTEVEX.Views
             }
 			// A fresh clone is parented on every Init, so calling Init twice on the same row
 			// stacks glitters.
-			GameObject clone = GameObject.Instantiate(glitter) as GameObject;
+			GameObject clone = GameObject.Instantiate(glitter);
 			clone.GetComponent<RectTransform>().SetParent(ProductIcon.transform);
 			clone.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 			clone.transform.localScale = Vector3.one;

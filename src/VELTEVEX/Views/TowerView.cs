@@ -190,8 +190,8 @@ namespace VELTEVEX.Views {
 				// The trailing true is passed to OnLevelChanged for live level changes so they
 				// play the pop and effect. The direct call below passes false so the initial setup
 				// plays nothing.
-				AddDisposable(PropertyWeakSubscription.Subscribe(UserTower, () => UserTower.Level, OnLevelChanged, (object)true));
-				AddDisposable(PropertyWeakSubscription.Subscribe(UserTower, () => UserTower.ExtraLevel, OnLevelChanged, (object)true));
+				AddDisposable(PropertyWeakSubscription.Subscribe(UserTower, () => UserTower.Level, OnLevelChanged, true));
+				AddDisposable(PropertyWeakSubscription.Subscribe(UserTower, () => UserTower.ExtraLevel, OnLevelChanged, true));
 				OnLevelChanged(false);
 				TowerAnimator.Init(UserTower.TowerId, "Idle", UserTower.IsEpiphany);
 				_towerPopover.InitTowerIdleAnimator(UserTower);
@@ -309,7 +309,7 @@ namespace VELTEVEX.Views {
 					
 					_towerPopover.UpgradeCostIcon.SetNativeSize();
 					_towerPopover.UpgradeBackground.sprite = canSpend ? ViewManager.UIAtlas.GetSprite("button_green") : ViewManager.UIAtlas.GetSprite("button_grey");
-					_towerPopover.UpgradeCostText.GetComponent<Outline>().effectColor = canSpend ? (Color)GameColor.GreenOutline : GameColor.GreyOutline;
+					_towerPopover.UpgradeCostText.GetComponent<Outline>().effectColor = canSpend ? GameColor.GreenOutline : GameColor.GreyOutline;
 				}
 			} else {
 				_towerPopover.UpgradeButton.gameObject.SetActive(false);
