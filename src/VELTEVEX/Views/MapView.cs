@@ -986,16 +986,16 @@ namespace VELTEVEX.Views
             if (_currentUserPlayerSkill == null) return;
             switch (_currentUserPlayerSkill.PlayerSkillId)
             {
-                case 2:
-                case 3:
-                case 8:
-                case 9:
-                case 16:
+                case PlayerSkillId.AOEDamage:
+                case PlayerSkillId.AOEFreeze:
+                case PlayerSkillId.AOESlow:
+                case PlayerSkillId.AOEDefenceBreak:
+                case PlayerSkillId.AOEIgnoreDefence:
                     // This uses the screen position saved when the tap was accepted, not the
                     // current pointer. z is zeroed so the effect lies on the map plane.
                     Vector3 worldPoint = MainCamera.ScreenToWorldPoint(_skillMousePosition);
                     worldPoint = new Vector3(worldPoint.x, worldPoint.y, 0f);
-                    if (_currentUserPlayerSkill.PlayerSkillId == 2) SoundManager.PlayShootFireball();
+                    if (_currentUserPlayerSkill.PlayerSkillId == PlayerSkillId.AOEDamage) SoundManager.PlayShootFireball();
                     PlayerSkillEffect playerSkillEffect = EffectManager.SpawnPlayerSkill("PlayerSkill" + UserData.SelectedPlayerSkill.PlayerSkillId, worldPoint);
                     // The skill is consumed only if the effect reports that it triggered.
                     if (playerSkillEffect.TriggerEffect(this, _currentUserPlayerSkill, worldPoint))
@@ -1010,7 +1010,7 @@ namespace VELTEVEX.Views
         {
             switch (userPlayerSkill.PlayerSkillId)
             {
-                case 2: // fireball
+                case PlayerSkillId.AOEDamage: // fireball
                     transform.localPosition = Vector3.zero;
                     transform.DOShakePosition(0.4f, new Vector3(5, 5, 0), 10, 90, false, true).SetUpdate(true);
                     SoundManager.Play("sfx_fireball_impact");
@@ -1026,12 +1026,12 @@ namespace VELTEVEX.Views
                         }
                     }
                     break;
-                case 16: // earthquake
+                case PlayerSkillId.AOEIgnoreDefence: // earthquake
                     transform.localPosition = Vector3.zero;
                     transform.DOShakePosition(0.8f, new Vector3(15, 15, 0), 20, 90, false, true).SetDelay(0.2f).SetUpdate(true);
                     SoundManager.Play("sfx_fireball_impact");
                     break;
-                case 3: // freezing
+                case PlayerSkillId.AOEFreeze: // freezing
                     break;
             }
         }
@@ -1077,7 +1077,7 @@ namespace VELTEVEX.Views
                         if (UserService.UserData.ActionType != GameActionType.WaveActive) return;
                         if (GetPlayerAnimationName() == "SkillCast") return;
                         if (UserData.SelectedPlayerSkill.ActionType != "Idle") return;
-                        if (UserData.SelectedPlayerSkill.PlayerSkillId == 2 || UserData.SelectedPlayerSkill.PlayerSkillId == 3 || UserData.SelectedPlayerSkill.PlayerSkillId == 16)
+                        if (UserData.SelectedPlayerSkill.PlayerSkillId == PlayerSkillId.AOEDamage || UserData.SelectedPlayerSkill.PlayerSkillId == PlayerSkillId.AOEFreeze || UserData.SelectedPlayerSkill.PlayerSkillId == PlayerSkillId.AOEIgnoreDefence)
                         {
                             // Targeted skills must be aimed at a path or an enemy. Otherwise a
                             // "cannot cast" effect is shown where the player tapped.

@@ -57,7 +57,7 @@ namespace VELTEVEX.Views
         /// </summary>
         void UpdateBaseHealth()
         {
-            var userPlayerSkillHealth = UserService.GetUserPlayerSkill(18);
+            var userPlayerSkillHealth = UserService.GetUserPlayerSkill(PlayerSkillId.CoinObstacleLevelUp);
             if (userPlayerSkillHealth != null && userPlayerSkillHealth.CurrentPlayerSkillUpgrade != null) // 當技能為200%時，障礙物耐久度改為數值，保證回覆符合耐久狀態
                 _baseHealth = (int)userPlayerSkillHealth.CurrentPlayerSkillUpgrade.Amount;
             else
@@ -70,7 +70,7 @@ namespace VELTEVEX.Views
         /// </summary>
         void ResetSkeletonData()
         {
-            var userPlayerSkillHealth = UserService.GetUserPlayerSkill(18);
+            var userPlayerSkillHealth = UserService.GetUserPlayerSkill(PlayerSkillId.CoinObstacleLevelUp);
             if (userPlayerSkillHealth != null && userPlayerSkillHealth.CurrentPlayerSkillUpgrade != null && userPlayerSkillHealth.CurrentPlayerSkillUpgrade.Level - 1 < ObstacleDataAssets.Length)
             {
                 // The SkeletonAnimation must exist before its data asset can be replaced.

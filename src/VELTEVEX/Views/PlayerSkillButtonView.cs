@@ -174,11 +174,11 @@ namespace VELTEVEX.Views
             // Only these skill ids are selected on click. Any other id does nothing here.
             switch (UserPlayerSkill.PlayerSkillId)
             {
-                case 2:
-                case 3:
-                case 8:
-                case 9:
-                case 16:
+                case PlayerSkillId.AOEDamage:
+                case PlayerSkillId.AOEFreeze:
+                case PlayerSkillId.AOESlow:
+                case PlayerSkillId.AOEDefenceBreak:
+                case PlayerSkillId.AOEIgnoreDefence:
                     UserService.SelectUserPlayerSkill(UserPlayerSkill);
 
                     if (UserService.IsTutorialStarted("Wave2SkillButton"))

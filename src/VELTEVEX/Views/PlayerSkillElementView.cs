@@ -82,7 +82,7 @@ namespace VELTEVEX.Views
             SkillNameText.text = UserService.GetOtherText("PlayerSkillName", UserPlayerSkill.PlayerSkillId);
             // The level label shows only from level 1 upward, and never for skill 19, which is
             // bought and used rather than levelled.
-            SkillLevelText.gameObject.SetActive(UserPlayerSkill.Level > 0 && UserPlayerSkill.PlayerSkillId != 19);
+            SkillLevelText.gameObject.SetActive(UserPlayerSkill.Level > 0 && UserPlayerSkill.PlayerSkillId != PlayerSkillId.GemObstacleSummon);
             SkillLevelText.text = UserService.GetUIText("LevelText") + UserPlayerSkill.Level.ToString();
             SkillDescriptionText.text = ViewManager.GetPlayerSkillDescription(UserPlayerSkill);
             SkillIcon.color = UserPlayerSkill.Level > 0 ? Color.white : Color.grey;
@@ -192,7 +192,7 @@ namespace VELTEVEX.Views
                 }
                 // Skill 18 stops the hold-to-repeat press, hides its button and closes the menu
                 // after one upgrade.
-                if (UserPlayerSkill.PlayerSkillId == 18)
+                if (UserPlayerSkill.PlayerSkillId == PlayerSkillId.CoinObstacleLevelUp)
                 {
                     UpgradeButton.GetComponent<HoldPressButton>().Stop();
                     UpgradeButton.gameObject.SetActive(false);
@@ -217,7 +217,7 @@ namespace VELTEVEX.Views
                 {
                     // Only skill 19 has a use action here. An affordable click on any other
                     // use-only skill does nothing.
-                    if (UserPlayerSkill.PlayerSkillId == 19)
+                    if (UserPlayerSkill.PlayerSkillId == PlayerSkillId.GemObstacleSummon)
                     {
                         // Using 19 is refused with an alert unless the map reports a damaged
                         // obstacle, so currency is not spent for nothing.
@@ -238,7 +238,7 @@ namespace VELTEVEX.Views
                 {
                     ViewManager.CurrencyStorePanelView.Show();
 
-                    if (UserPlayerSkill.PlayerSkillId == 19)
+                    if (UserPlayerSkill.PlayerSkillId == PlayerSkillId.GemObstacleSummon)
                     {
                         ViewManager.CurrencyStorePanelView.Init(UserPlayerSkill.CurrentPlayerSkillUpgrade.UpgradeCurrencyType, (long)UserPlayerSkill.CurrentPlayerSkillUpgrade.Amount);
                     }

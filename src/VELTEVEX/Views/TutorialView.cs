@@ -79,7 +79,7 @@ namespace VELTEVEX.Views  {
                     ShowPlayerPopover();
                     // Grants exactly the coin cost of skill 2's next upgrade, so the player can
                     // afford the upgrade this step points at.
-                    UserService.EarnCoin(UserService.GetUserPlayerSkill(2).NextPlayerSkillUpgrade.UpgradeCurrencyAmount);
+                    UserService.EarnCoin(UserService.GetUserPlayerSkill(PlayerSkillId.AOEDamage).NextPlayerSkillUpgrade.UpgradeCurrencyAmount);
                     break;
                 case "Wave1OrbBubble":
                 case "Wave2SkillBubble":
