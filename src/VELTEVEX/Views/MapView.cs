@@ -1161,11 +1161,11 @@ namespace VELTEVEX.Views
             return ObstacleViewList.Where(x => x.IsDead()).OrderBy(x => Random.value).FirstOrDefault();
         }
 
-        public void RestoreAllObstacleView(bool anime = false)
+        public void RestoreAllObstacleView(bool animate = false)
         {
             foreach (ObstacleView obstacleView in ObstacleViewList)
             {
-                obstacleView.TriggerRestoreObstacle(anime);
+                obstacleView.TriggerRestoreObstacle(animate);
             }
         }
 
@@ -1189,28 +1189,28 @@ namespace VELTEVEX.Views
 
         #region Element Boss
 
-        public void ElementBossMeetEnd(ElementBossEnemyView ebev)
+        public void ElementBossMeetEnd(ElementBossEnemyView elementBossView)
         {
             ViewManager.MainMenuView.ToggleMenuContainer("None");
             foreach (EnemyView enemyView in EnemyViewList)
             {
-                if (!enemyView.IsDead() && enemyView != ebev)
+                if (!enemyView.IsDead() && enemyView != elementBossView)
                 {
                     enemyView.Die();
                 }
             }
             ViewManager.ChooseSkillPanelView.Show();
-            ViewManager.ChooseSkillPanelView.Init(ebev.Element, delegate (int[] skillIds)
+            ViewManager.ChooseSkillPanelView.Init(elementBossView.Element, delegate (int[] skillIds)
             {
                 ViewManager.SkillDamagePanelView.Show();
-                ViewManager.SkillDamagePanelView.Init(this, ebev, skillIds, delegate
+                ViewManager.SkillDamagePanelView.Init(this, elementBossView, skillIds, delegate
                 {
-                    if (ebev.CanDie)
+                    if (elementBossView.CanDie)
                     {
-                        ebev.Die();
+                        elementBossView.Die();
                         // The white overlay starts 0.7 s before the die animation ends, scaled by
                         // time scale. For example, a 2 s animation at time scale 2 gives 0.65 s.
-                        float delay = ebev.GetAnimationDuration("Die") - 0.7f;
+                        float delay = elementBossView.GetAnimationDuration("Die") - 0.7f;
                         // This guard avoids dividing by zero while the game is paused.
                         if (Time.timeScale > 0) delay /= Time.timeScale;
                         ViewManager.TransitionOverlayView.ShowWhiteOverlay(delay, delegate
@@ -1273,9 +1273,9 @@ namespace VELTEVEX.Views
         {
             // print wave spawning with no enemy wave
             var list = UserService.WaveConfigList.Where(x => x.MapId == mapId);
-            foreach (WaveConfig wc in list)
+            foreach (WaveConfig waveConfig in list)
             {
-                string[] enemySequence = wc.EnemySequence.Split(',');
+                string[] enemySequence = waveConfig.EnemySequence.Split(',');
                 foreach (string enemySequenceLine in enemySequence)
                 {
                     string[] enemySequenceLineWords = enemySequenceLine.Split('-');
@@ -1286,14 +1286,14 @@ namespace VELTEVEX.Views
                         if (count > 0)
                         {
                             Enemy enemy = UserService.GetEnemy(int.Parse(enemySequenceLineWords.Last()));
-                            EnemyWave enemyWave = UserService.GetEnemyWave(enemy.EnemyType, mapId, wc.Wave, enemy.EnemyId);
+                            EnemyWave enemyWave = UserService.GetEnemyWave(enemy.EnemyType, mapId, waveConfig.Wave, enemy.EnemyId);
                             if (enemyWave == null)
                             {
-                                Debug.LogWarning(string.Format("Map {0} Type {1} wave {2} enemyId {3} not found", mapId, enemy.EnemyType, wc.Wave, enemy.EnemyId));
+                                Debug.LogWarning(string.Format("Map {0} Type {1} wave {2} enemyId {3} not found", mapId, enemy.EnemyType, waveConfig.Wave, enemy.EnemyId));
                             }
                             else if (enemyWave.EnemyType == "Hero" && enemyWave.HeroActionType == "StandbyAttack" && count > 1)
                             {
-                                Debug.LogWarning(string.Format("Map {0} Type {1} wave {2} enemyId {3} StandbyAttack hero count > 1", mapId, enemy.EnemyType, wc.Wave, enemy.EnemyId));
+                                Debug.LogWarning(string.Format("Map {0} Type {1} wave {2} enemyId {3} StandbyAttack hero count > 1", mapId, enemy.EnemyType, waveConfig.Wave, enemy.EnemyId));
                             }
                         }
                     }
