@@ -66,10 +66,10 @@ namespace VELTEVEX.Views
         /// <summary>
         /// A blocked button hides its remaining-time text.
         /// </summary>
-        public void UpdateSkillBlock(bool flag)
+        public void UpdateSkillBlock(bool blocked)
         {
-            SkillBlock.gameObject.SetActive(flag);
-            ActionRemainTimeText.gameObject.SetActive(!flag);
+            SkillBlock.gameObject.SetActive(blocked);
+            ActionRemainTimeText.gameObject.SetActive(!blocked);
 
         }
 

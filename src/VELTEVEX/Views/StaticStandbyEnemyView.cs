@@ -158,9 +158,9 @@ namespace VELTEVEX.Views
             _stopActiveSkill = false;
             if (_finishCB != null)
             {
-                var temp = _finishCB;
+                var callback = _finishCB;
                 _finishCB = null;
-                temp();
+                callback();
             }
         }
 
