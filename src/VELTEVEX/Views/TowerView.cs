@@ -290,11 +290,11 @@ namespace VELTEVEX.Views {
 
 		public void UpdateUpgradeButton() {
 			if (UserTower != null && !ViewManager.IsTowerSetupMode) {
-				bool nextLevel = false;
-				nextLevel = UserService.TowerHaveNextLevel(UserTower);
-				_towerPopover.UpgradeButton.gameObject.SetActive(nextLevel);
-				_towerPopover.MaxContainer.SetActive(!nextLevel);
-				if (nextLevel) {
+				bool hasNextLevel = false;
+				hasNextLevel = UserService.TowerHaveNextLevel(UserTower);
+				_towerPopover.UpgradeButton.gameObject.SetActive(hasNextLevel);
+				_towerPopover.MaxContainer.SetActive(!hasNextLevel);
+				if (hasNextLevel) {
 					bool canSpend = false;
 					if (UserTower.NextTowerUpgrade != null) {
 						_towerPopover.UpgradeCostIcon.sprite = ViewManager.UIAtlas.GetSprite("icon_" + UserTower.NextTowerUpgrade.UpgradeCurrencyType.ToLower());
@@ -514,20 +514,20 @@ namespace VELTEVEX.Views {
 				if (_skillTarget == null || !_skillTarget.CanTarget() || Vector3.Distance(transform.parent.localPosition, _skillTarget.transform.localPosition) > UserTower.TowerSkill.Range) {
 					float minimumDistance = Mathf.Infinity;
 					// Get nearest distance from enemy view list
-					EnemyView skillView = null;
-					foreach (EnemyView skillViewItem in ViewManager.MapView.EnemyViewList) {
-						if (skillViewItem == null || skillViewItem.gameObject == null || !skillViewItem.CanTarget()) {
+					EnemyView enemyView = null;
+					foreach (EnemyView enemyViewItem in ViewManager.MapView.EnemyViewList) {
+						if (enemyViewItem == null || enemyViewItem.gameObject == null || !enemyViewItem.CanTarget()) {
 							continue;
 						}
-						float distance = Vector3.Distance(transform.parent.localPosition, skillViewItem.transform.localPosition);
+						float distance = Vector3.Distance(transform.parent.localPosition, enemyViewItem.transform.localPosition);
 						if (distance < minimumDistance) {
 							minimumDistance = distance;
-							skillView = skillViewItem;
+							enemyView = enemyViewItem;
 						}
 					}
 
-					if (skillView != null && minimumDistance <= UserTower.TowerSkill.Range) {
-						_skillTarget = skillView;
+					if (enemyView != null && minimumDistance <= UserTower.TowerSkill.Range) {
+						_skillTarget = enemyView;
 						_skillTargetPosition = _skillTarget.GetPosition();
 					} else {
 						_skillTarget = null;
