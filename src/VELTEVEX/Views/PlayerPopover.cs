@@ -46,9 +46,7 @@ namespace VELTEVEX.Views
             // world space on the UI camera, so the popover sits over the player.
             Vector3 viewPos = Camera.main.WorldToViewportPoint(PlayerView.transform.position);
 
-            Vector3 worldPos = UICamera.ViewportToWorldPoint(viewPos);
-
-            transform.position = worldPos;
+            transform.position = UICamera.ViewportToWorldPoint(viewPos);
 
             SmirkBubble.alpha = 0;
 

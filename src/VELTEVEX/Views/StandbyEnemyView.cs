@@ -105,8 +105,7 @@ namespace VELTEVEX.Views
                             var totalWeight = SummonEnemyWaveList.Sum(x => x.SummonWeight);
                             // Weighted pick, e.g. weights 1, 3 and total 4: a roll up to 1 picks
                             // the first, above it the second.
-                            var randomWeight = Random.value;
-                            var roll = randomWeight * totalWeight;
+                            var roll = Random.value * totalWeight;
 
                             EnemyWave summonEnemyWave = null;
                             foreach (var enemyWave in SummonEnemyWaveList)

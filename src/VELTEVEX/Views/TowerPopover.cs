@@ -44,8 +44,7 @@ namespace VELTEVEX.Views
             // Maps the tower's world position through viewport coordinates so the popover lands
             // over it in UI-camera space.
             var mainPoint = Camera.main.WorldToViewportPoint(TowerView.transform.position);
-            var position = UICamera.ViewportToWorldPoint(mainPoint);
-            transform.position = position;
+            transform.position = UICamera.ViewportToWorldPoint(mainPoint);
 
             EpiphanyEffect.gameObject.SetActive(false);
 

@@ -151,8 +151,7 @@ namespace VELTEVEX.Views  {
             // Moves from world space to viewport to UI camera space, so the popover sits over the
             // player on the other camera.
             Vector3 viewPos = ViewManager.MapView.MainCamera.WorldToViewportPoint(ViewManager.MapView.PlayerView.transform.position);
-            Vector3 pos = UICamera.ViewportToWorldPoint(viewPos);
-            Popover.transform.position = pos;
+            Popover.transform.position = UICamera.ViewportToWorldPoint(viewPos);
             StartCoroutine(PlayerPopoverAnimation());
         }
 
@@ -199,8 +198,7 @@ namespace VELTEVEX.Views  {
         {
             Popover.transform.localScale = Vector3.one * 640 / ViewManager.MapView.MainCamera.aspect / 1136;
             Vector3 viewPos = ViewManager.MapView.MainCamera.WorldToViewportPoint(ViewManager.TowerListView.TowerViewList[towerSlot-1].transform.position);
-            Vector3 pos = UICamera.ViewportToWorldPoint(viewPos);
-            Popover.transform.position = pos;
+            Popover.transform.position = UICamera.ViewportToWorldPoint(viewPos);
         }
 
         /// <summary>
