@@ -17,7 +17,7 @@ namespace VELTEVEX.Views
         public Image ImageTitleBg;
         public Text TextDamageValue;
 
-        ElementBossEnemyView _elementBossEnemeyView;
+        ElementBossEnemyView _elementBossEnemyView;
         Queue<int> _skillIdQueue;
         Queue<int> SkillIdQueue
         {
@@ -36,13 +36,13 @@ namespace VELTEVEX.Views
         /// skillIdList is copied into the queue. An empty list finishes right after the intro. cb
         /// runs before the panel closes.
         /// </summary>
-        public void Init(MapView mapView, ElementBossEnemyView elementBossEnemeyView, int[] skillIdList, System.Action cb = null)
+        public void Init(MapView mapView, ElementBossEnemyView elementBossEnemyView, int[] skillIdList, System.Action cb = null)
         {
             _finishCB = cb;
             _mapView = mapView;
-            _elementBossEnemeyView = elementBossEnemeyView;
+            _elementBossEnemyView = elementBossEnemyView;
             // Switches the boss into its end-skill state for the whole run.
-            _elementBossEnemeyView.SetTriggeringEndSkill(true);
+            _elementBossEnemyView.SetTriggeringEndSkill(true);
             
             // Must run before the subscription so the shown total starts from this run's baseline.
             UserService.UserData.AssignTempTotalDamage();
@@ -91,7 +91,7 @@ namespace VELTEVEX.Views
             {
                 if (_finishCB != null)
                 {
-                    _elementBossEnemeyView = null;
+                    _elementBossEnemyView = null;
                     _finishCB();
                 }
                 Close();
@@ -100,10 +100,10 @@ namespace VELTEVEX.Views
             {
                 int skillId = SkillIdQueue.Dequeue();
                 UserPlayerSkill userPlayerSkill = UserService.GetUserPlayerSkill(skillId);
-                PlayerSkillEffect playerSkillEffect = EffectManager.SpawnPlayerSkill("PlayerSkill" + skillId, _elementBossEnemeyView.transform.position);
+                PlayerSkillEffect playerSkillEffect = EffectManager.SpawnPlayerSkill("PlayerSkill" + skillId, _elementBossEnemyView.transform.position);
                 // Recursion happens only through the effect callback, so skills never overlap. If
                 // an effect never calls back, the chain stops.
-                playerSkillEffect.TriggerEffect(_mapView, userPlayerSkill, _elementBossEnemeyView.transform.position, () => { 
+                playerSkillEffect.TriggerEffect(_mapView, userPlayerSkill, _elementBossEnemyView.transform.position, () => { 
                     Sequence s = DOTween.Sequence();
                     s.AppendInterval(1f);
                     s.Play().OnComplete(()=>{
